@@ -1,0 +1,36 @@
+using Android.App;
+using Android.Content;
+using Widgets.Droid;
+
+namespace Widgets.Maui.Controls;
+
+/// <summary>
+/// One factory per Context, kept for the life of the process; entries are never removed, so each
+/// cached Activity stays referenced.
+/// </summary>
+public class ViewFactoryServiceContainer
+{
+    private static readonly List<Action<ViewFactory>> _registrations = new();
+    private static readonly Dictionary<Context, ViewFactory> _cache = new();
+
+    public static void AddRegistration(Action<ViewFactory> e)
+    {
+        _registrations.Add(e);
+    }
+
+    /// <summary>
+    /// The Context must be an Activity, or the cast throws. Registrations added after a factory
+    /// exists never run on it.
+    /// </summary>
+    public static ViewFactory GetFactory(Context e)
+    {
+        if (!_cache.TryGetValue(e, out var factory))
+        {
+            _cache[e] = factory = new ViewFactory((Activity)e);
+
+            foreach (var registration in _registrations) registration(factory);
+        }
+
+        return factory;
+    }
+}

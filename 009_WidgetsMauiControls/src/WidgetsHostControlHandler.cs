@@ -1,0 +1,54 @@
+using Android.Views;
+using Microsoft.Maui;
+using Microsoft.Maui.Handlers;
+using Widgets.Core;
+
+namespace Widgets.Maui.Controls;
+
+public class WidgetsHostControlHandler: ViewHandler<WidgetsHostControl, ViewGroup>
+{
+    private readonly RootWidget _rootWidget = new();
+    
+    public static PropertyMapper<WidgetsHostControl, WidgetsHostControlHandler> ViewMapper = new
+        PropertyMapper<WidgetsHostControl, WidgetsHostControlHandler>
+    {
+        [nameof(WidgetsHostControl.Content)] = MapContent
+    };
+
+    public static CommandMapper<WidgetsHostControl, WidgetsHostControlHandler> CommandMapper = new();
+    
+    public WidgetsHostControlHandler() : base(ViewMapper, CommandMapper)
+    {
+    }
+
+    /// <summary>
+    /// Every handler on the same screen shares that screen's factory.
+    /// </summary>
+    protected override ViewGroup CreatePlatformView()
+    {
+        return ViewFactoryServiceContainer.GetFactory(Context).GetView(_rootWidget);
+    }
+
+    protected override void ConnectHandler(ViewGroup e)
+    {
+        base.ConnectHandler(e);
+    }
+
+    /// <summary>
+    /// Clearing Content detaches the hosted widget tree so it can be reused or collected.
+    /// </summary>
+    protected override void DisconnectHandler(ViewGroup e)
+    {
+        _rootWidget.Content = null;
+        
+        base.DisconnectHandler(e);
+    }
+
+    /// <summary>
+    /// Runs whenever Content changes; null simply empties the root.
+    /// </summary>
+    private static void MapContent(WidgetsHostControlHandler handler, WidgetsHostControl control)
+    {
+        handler._rootWidget.Content = control.Content;
+    }
+}

@@ -1,0 +1,19 @@
+using Microsoft.Maui.Hosting;
+
+namespace Widgets.Maui.Controls;
+
+public static class WidgetsHostControlHandlerExt
+{
+    /// <summary>
+    /// Call during app builder setup so the handler is registered before any page is built.
+    /// </summary>
+    public static MauiAppBuilder ConfigureWidgetsHostHandlers(this MauiAppBuilder e)
+    {
+        e.ConfigureMauiHandlers(handlers =>
+        {
+            handlers.AddHandler<WidgetsHostControl, WidgetsHostControlHandler>();
+        });
+
+        return e;
+    }
+}
