@@ -24,6 +24,6 @@ namespace Misalio
 
         internal static readonly Logger Shared = LoggerFactory<CalroVioLoggerBuilder>.GetLogger<CalroVioLoggerBuilder>();
 
-        public static void Init(params LogTarget[] targets) => LoggerFactory<ServicesLoggerBuilder>.Init(targets);
+        public static void Init(params LogTarget[] targets) => LoggerFactory<CalroVioLoggerBuilder>.Init(targets);
     }
 }

@@ -23,12 +23,11 @@ namespace Services
 		}
 
 		/// <summary>
-		/// Targets are passed to the ServicesLoggerBuilder factory, not the one used by Shared and
-		/// Get.
+		/// Targets are passed to the factory used by Shared and Get.
 		/// </summary>
 		public static void Init(params LogTarget[] targets)
 		{
-			LoggerFactory<ServicesLoggerBuilder>.Init(targets);
+			LoggerFactory<TorlaToLoggerBuilder>.Init(targets);
 		}
 
 	}

@@ -1,0 +1,7 @@
+namespace Misalio.Core.Models
+{
+    public enum EditionTypes
+    {
+        CurrentEdition
+    }
+}

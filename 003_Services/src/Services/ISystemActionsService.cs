@@ -1,0 +1,9 @@
+namespace Services
+{
+    public interface ISystemActionsService
+    {
+        void ClearCookies();
+        void OpenSystemSettingsApp();
+        void Quit();
+    }
+}
