@@ -1,4 +1,5 @@
 using System.Collections;
+using Utils;
 
 namespace Widgets.Core;
 
@@ -52,6 +53,33 @@ public class BindableValue<T> : IBindableValue<T>, IEnumerable
     {
         return $"BindableValue<{typeof(T).Name}>({Value})";
     }
+
+    /// <summary>
+    /// Runs action now and on every change.
+    /// </summary>
+    public void Subscribe(Action action) => Changed += action;
+
+    public void Subscribe(Action<T> action) => Changed += () => action(Value);
+
+    /// <summary>
+    /// As Subscribe, until the disposables are cleared.
+    /// </summary>
+    public void Subscribe(Action action, CompositeDisposable disposables)
+    {
+        Changed += action;
+        disposables.Add(() => Changed -= action);
+    }
+
+    /// <summary>
+    /// Runs action on later changes only, until the result is disposed.
+    /// </summary>
+    public IDisposable SubscribeToChanges(Action action)
+    {
+        _changed += action;
+        return new DisposableAction(() => _changed -= action);
+    }
+
+    public IDisposable SubscribeToChanges(Action<T> action) => SubscribeToChanges(() => action(Value));
 
     public void Add(Action<T> changed)
     {

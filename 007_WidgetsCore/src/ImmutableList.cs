@@ -15,7 +15,7 @@ namespace Widgets.Core
         /// </summary>
         public static readonly ImmutableList<T> Empty = new ImmutableList<T>(Array.Empty<T>());
 
-        private readonly IImpl _impl;
+        private IImpl _impl;
 
         private ImmutableList(ListImpl impl)
         {
@@ -36,6 +36,13 @@ namespace Widgets.Core
         }
 
         public T this[int index] => _impl[index];
+
+        /// <summary>
+        /// For collection initialisers: appends to the list being built.
+        /// </summary>
+        public void Add(T item) => _impl = new ListImpl(this.Append(item).ToList());
+
+        public void Add(IEnumerable<T> items) => _impl = new ListImpl(this.Concat(items).ToList());
 
         public int Count => _impl.Count;
 

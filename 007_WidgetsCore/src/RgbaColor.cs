@@ -51,6 +51,11 @@ namespace Widgets.Core
             Rgba = rgba;
         }
 
+        public RgbaColor(byte r, byte g, byte b, byte a = 255)
+        {
+            Rgba = (uint)r << 24 | (uint)g << 16 | (uint)b << 8 | a;
+        }
+
         public override string ToString()
         {
             return $"RgbaColor({R}, {G}, {B}, {A})";

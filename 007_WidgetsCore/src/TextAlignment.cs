@@ -8,5 +8,9 @@ public enum TextAlignment
     Start,
     Center,
     End,
-    Stretch
+    Stretch,
+    Near = Start,
+    Left = Start,
+    Beginning = Start,
+    Right = End
 }

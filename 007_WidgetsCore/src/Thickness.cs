@@ -7,6 +7,8 @@ namespace Widgets.Core
     /// </summary>
     public class Thickness : IEquatable<Thickness>
     {
+        public static readonly Thickness Zero = new Thickness();
+
         public readonly float Left;
         public readonly float Top;
         public readonly float Right;
@@ -59,7 +61,11 @@ namespace Widgets.Core
         /// </summary>
         public bool Equals(Thickness other)
         {
-            return Left == other.Left && Right == other.Right && Top == other.Top && Bottom == other.Bottom;
+            return other is not null && Left == other.Left && Right == other.Right && Top == other.Top && Bottom == other.Bottom;
         }
+
+        public override bool Equals(object obj) => obj is Thickness other && Equals(other);
+
+        public override int GetHashCode() => HashCode.Combine(Left, Top, Right, Bottom);
     }
 }

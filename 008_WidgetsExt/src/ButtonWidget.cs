@@ -79,7 +79,9 @@ public class ButtonWidget : OverflowWidget
 
     public Vector2 IconSize
     {
-        get => _imageWidget.Size;
+        get => _imageWidget.Constraints.TryGetWidth(out var width) && _imageWidget.Constraints.TryGetHeight(out var height)
+            ? (width, height)
+            : _imageWidget.Size;
         set
         {
             // Sets the constraint rather than Size so that the Layout call applies the icon size.

@@ -46,8 +46,8 @@ public class CanvasHelper
         // The path starts at the top-left corner and is closed back to it, so only three further
         // corners are listed.
         Elements.Add(new ShapeUnit(
-            initialPosition: (offset, offset),
-            needCloseShape: true,
+            startPoint: (offset, offset),
+            isClosed: true,
             strokeThickness: stroke,
             strokeColor: strokeColor,
             new Polyline((right, offset), (right, bottom), (offset, bottom))
@@ -56,14 +56,14 @@ public class CanvasHelper
 
     public void Line(int stroke, RgbaColor strokeColor, (float X, float Y) p1, (float X, float Y) p2)
     {
-        Elements.Add(new ShapeUnit(initialPosition: p1, needCloseShape: false, strokeThickness: stroke, strokeColor: strokeColor, new Line(p2)));
+        Elements.Add(new ShapeUnit(startPoint: p1, isClosed: false, strokeThickness: stroke, strokeColor: strokeColor, new Line(p2)));
     }
 
     public void Line(int stroke, RgbaColor strokeColor, (float X, float Y) p0, params (float X, float Y)[] pp)
     {
         // The first point is the start position, and only the remaining points go into the
         // polyline.
-        Elements.Add(new ShapeUnit(initialPosition: p0, needCloseShape: false, strokeThickness: stroke, strokeColor: strokeColor, new Polyline(pp.Select(it => ((double)it.X, (double)it.Y)).ToArray())));
+        Elements.Add(new ShapeUnit(startPoint: p0, isClosed: false, strokeThickness: stroke, strokeColor: strokeColor, new Polyline(pp.Select(it => ((double)it.X, (double)it.Y)).ToArray())));
     }
 
     public void Circle((float X, float Y) center, float radius, RgbaColor fillColor)
@@ -84,13 +84,13 @@ public class CircleUnit : ShapeUnit
     /// </summary>
     public CircleUnit(double cx, double cy, double r, RgbaColor fillColor)
         // Position is a start of the shape so set top
-        : base(initialPosition: (cx, cy - r), fillColor, new Arc(cx + r, cy, r), new Arc(cx, cy + r, r), new Arc(cx - r, cy, r), new Arc(cx, cy - r, r))
+        : base(startPoint: (cx, cy - r), fillColor, new Arc(cx + r, cy, r), new Arc(cx, cy + r, r), new Arc(cx - r, cy, r), new Arc(cx, cy - r, r))
     {
     }
 
     public CircleUnit(double cx, double cy, double r, double strokeThickness, RgbaColor strokeColor)
         // Position is a start of the shape so set top
-        : base(initialPosition: (cx, cy - r), strokeThickness, strokeColor, new Arc(cx + r, cy, r), new Arc(cx, cy + r, r), new Arc(cx - r, cy, r), new Arc(cx, cy - r, r))
+        : base(startPoint: (cx, cy - r), strokeThickness, strokeColor, new Arc(cx + r, cy, r), new Arc(cx, cy + r, r), new Arc(cx - r, cy, r), new Arc(cx, cy - r, r))
     {
     }
 }

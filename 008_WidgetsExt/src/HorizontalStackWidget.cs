@@ -55,7 +55,7 @@ public partial class HorizontalStackWidget : ContainerWidget
         // Also records the width in the constraints so a parent container sees this as a fixed
         // width.
         Constraints.WithWidth(extendedWidth);
-        if (Width.EqualsEpsilon(extendedWidth, 0.1f))
+        if (!Width.EqualsEpsilon(extendedWidth, 0.1f))
             Width = extendedWidth;
     }
 

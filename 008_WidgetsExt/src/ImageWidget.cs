@@ -59,6 +59,14 @@ public class ImageWidget : CanvasWidget
                 x = width / 2 - w / 2;
                 y = height / 2 - h / 2;
                 break;
+            // Fits like InnerCenter but sits on the top edge, centred horizontally.
+            case ImageAlignment.Top:
+                var scale0 = double.Min(width / Image.PixelWidth, height / Image.PixelHeight);
+                w = Image.PixelWidth * scale0;
+                h = Image.PixelHeight * scale0;
+                x = width / 2 - w / 2;
+                y = 0;
+                break;
             // Fits like InnerCenter but sits on the bottom edge, centred horizontally.
             case ImageAlignment.InnerBottom:
                 var scaleX2 = width / Image.PixelWidth;
@@ -107,13 +115,4 @@ public class ImageWidget : CanvasWidget
             Image = Image
         };
     }
-}
-
-public enum ImageAlignment
-{
-    Stretch,
-    InnerCenter,
-    InnerBottom,
-    OuterCenter,
-    OuterBottom
 }

@@ -34,6 +34,8 @@ public class VerticalGridWidget : ContainerWidget
 
     public void Layout() => _layouter.Layout();
 
+    protected override Thickness LayoutPadding => Padding;
+
     private void LayoutInternal()
     {
         var widgets = HorizontalGridWidget.Ordered(Widgets);

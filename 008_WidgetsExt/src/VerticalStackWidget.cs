@@ -31,6 +31,8 @@ public class VerticalStackWidget : ContainerWidget
 
     public void Layout() => _layouter.Layout();
 
+    protected override Thickness LayoutPadding => Padding;
+
     private void LayoutInternal()
     {
         var widgets = HorizontalGridWidget.Ordered(Widgets);

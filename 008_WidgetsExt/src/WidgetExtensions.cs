@@ -48,6 +48,40 @@ public static class WidgetExtensions
         text.Size = size;
     }
 
+    /// <summary>
+    /// Hug now and again whenever the text, font or size changes.
+    /// </summary>
+    public static TextWidget AutoHug(this TextWidget text)
+    {
+        text.TextValue.Subscribe(text.Hug);
+        text.FontValue.SubscribeToChanges(text.Hug);
+        text.TextSizeValue.SubscribeToChanges(text.Hug);
+        return text;
+    }
+
+    /// <summary>
+    /// WrapText now and again whenever the text, font, text size or width changes.
+    /// </summary>
+    public static TextWidget AutoWrap(this TextWidget text)
+    {
+        text.TextValue.Subscribe(text.WrapText);
+        text.FontValue.SubscribeToChanges(text.WrapText);
+        text.TextSizeValue.SubscribeToChanges(text.WrapText);
+        text.SizeValue.SubscribeToChanges(text.WrapText);
+        return text;
+    }
+
+    /// <summary>
+    /// Runs action on the object and returns it, for use inside an expression.
+    /// </summary>
+    public static T Set<T>(this T self, Action<T> action)
+    {
+        action(self);
+        return self;
+    }
+
+    public static T Do<T>(this T self, Action<T> action) => self.Set(action);
+
     public static bool EqualsEpsilon(this float x, float y, float epsilon = 1e-5f)
     {
         return Math.Abs(x - y) < epsilon;
