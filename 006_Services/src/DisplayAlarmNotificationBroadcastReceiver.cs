@@ -16,7 +16,7 @@ namespace Services
             foreach (var request in requestsToDisplay)
             {
                 NotificationUtils.DisplayLocalNotification(context, request, AndroidNotificationStyle.GetDefaultStyle());
-                StaticNotificationStorage.AddNotifReaction(NotificationReaction.From(ReactionEnum.Displayed, request));
+                StaticNotificationStorage.AddNotifReaction(NotificationReaction.From(ReactionEnum.Delivered, request));
             }
         }
 

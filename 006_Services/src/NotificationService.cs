@@ -133,8 +133,8 @@ namespace Services
                 }
             }
 
-            var reaction2 = new NotificationReaction(NotificationSourceEnum.Push, ReactionEnum.Displayed, title, body, DateTimeOffset.Now, remotePayload);
-            var reaction1 = reaction2.ChangeReaction(ReactionEnum.Accepted);
+            var reaction2 = new NotificationReaction(NotificationSourceEnum.CustomerIO, ReactionEnum.Delivered, title, body, DateTimeOffset.Now, remotePayload);
+            var reaction1 = reaction2.ChangeReaction(ReactionEnum.Opened);
             _notificationReactions.Add(reaction2);
             _notificationReactions.Add(reaction1);
             StaticNotificationStorage.UpdateNotifReactions(_notificationReactions);

@@ -181,7 +181,7 @@ namespace Services
 
         public static void DisplayLocalNotification(Context context, LocalNotificationRequest request, AndroidNotificationStyle style)
         {
-            NotificationReaction reaction1 = NotificationReaction.From(ReactionEnum.Accepted, request);
+            NotificationReaction reaction1 = NotificationReaction.From(ReactionEnum.Opened, request);
             NotificationReaction reaction2 = NotificationReaction.From(ReactionEnum.Cancelled, request);
             var notificationBuilder = PrepareNotificationBuilder(context, reaction1, reaction2, style);
             ShowNotification(context, request.Id, 0, notificationBuilder.Build());

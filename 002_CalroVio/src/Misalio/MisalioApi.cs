@@ -5,7 +5,6 @@ using System.Net.Http;
 using System.Net;
 using Misalio.Core.Models;
 using AKJson;
-using Misalio.OrderHistory.Models;
 using Services;
 using Misalio.Misalio.Model.Requests;
 using Utils;
@@ -533,7 +532,7 @@ namespace Misalio
 			{
 				throw new Exception(response.result.text);
 			}
-			return new Session(response.result.payload.userId, response.result.payload.token);
+			return new Session(response.result.payload.userId, response.result.payload.token, null);
 		}
 
 		public static async Task<CheckPromoResponse.Result.Payload> CheckPromo(string code, string userId, double orderTotal, int orderTotalCount)
@@ -570,8 +569,8 @@ namespace Misalio
 			var token = System.Uri.EscapeDataString(session.token);
 			string url = $"https://{Host}/api/user/sell/orders?userId={userId}&token={token}&page={page}&perPage={perPage}";
 			if (!string.IsNullOrEmpty(input)) url += "&search=" + System.Uri.EscapeDataString(input);
-			// Unknown means no status filter.
-			if (status != OrderStatus.Unknown) url += "&status=" + ((int)status);
+			// AllStatuses means no status filter.
+			if (status != OrderStatus.AllStatuses) url += "&status=" + ((int)status);
 
 			var response = await GetAsync<OrderListResponse>(url);
 			if (response.result.status != "success")

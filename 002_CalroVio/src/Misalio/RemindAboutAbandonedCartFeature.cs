@@ -210,7 +210,7 @@ namespace Misalio
             Log.Info($"ScheduleReminder() | timeOfDay: {nextNotificationAtTime}");
             
             // Time of day modulo 24 hours, keeping the reminder between 9:00 and 23:00. Example:
-            // due at 03:00 gives +6h to 09:00; due at 23:30 gives -0.5h + 9h, landing at 08:30.
+            // due at 03:00 gives +6h to 09:00; due at 23:30 gives +0.5h + 9h, landing at 09:00.
             var timeOfDay = TimeSpan.FromMinutes(nextNotificationAtTime.TotalMinutes % minShowPeriod.TotalMinutes);
             
             if (timeOfDay < triggerHoursStart)
@@ -219,7 +219,7 @@ namespace Misalio
             }
             else if (timeOfDay > triggerHoursEnd)
             {
-                nextNotificationAtDateTime = nextNotificationAtDateTime.Add(triggerHoursEnd - timeOfDay + triggerHoursStart);
+                nextNotificationAtDateTime = nextNotificationAtDateTime.Add(minShowPeriod - timeOfDay + triggerHoursStart);
             }
 
             var reminder = new LocalNotificationRequest(

@@ -8,6 +8,12 @@ namespace Misalio;
 /// </summary>
 class TrackCustomerIoPushNotificationController
 {
+    /// <summary>
+    /// Where delivery and open events are posted.
+    /// </summary>
+    public static string TrackUrl = "https://track.customer.io/api/v1/push/events";
+
+
     private readonly INotificationService _notificationService;
     private readonly HttpClient _httpClient;
     private readonly HashSet<NotificationReaction> _processedReactions = new();
@@ -77,7 +83,7 @@ class TrackCustomerIoPushNotificationController
                     { "timestamp", timestamp }
                 };
 
-                await PostMessageAsync("https://track.customer.io/api/v1/push/events", data);
+                await PostMessageAsync(TrackUrl, data);
                 // Consumed even when the post failed, since PostMessageAsync swallows errors.
                 _notificationService.Consume(reaction);
             }
@@ -87,7 +93,7 @@ class TrackCustomerIoPushNotificationController
     private async Task PostMessageAsync(string url, Dictionary<string, object> body)
     {
         var message = new HttpRequestMessage(HttpMethod.Post, url);
-        var bodyString = AKJson.Encode(body);
+        var bodyString = AKJson.Json.Encode(body);
         Console.WriteLine(bodyString);
         // StringContent without a media type is sent as text/plain.
         message.Content = new StringContent(bodyString);

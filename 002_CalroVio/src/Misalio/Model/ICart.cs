@@ -1,6 +1,6 @@
 namespace Misalio.Model;
 
-using Misalio.Utils;
+using Utils;
 
 /// <summary>Интерфейс корзины пользователя.
 /// </summary>

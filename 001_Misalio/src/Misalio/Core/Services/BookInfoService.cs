@@ -88,7 +88,7 @@ namespace Misalio.Core.Services
         }
         private void SaveReq(IGetBookInfoRequest req)
         {
-            var list = GetReqList(req.ResponseISBN13, req.FirstInCart);
+            var list = GetReqList(AskedOrAnswered(req), req.FirstInCart);
             // Only an existing level slot is replaced; a response for a level past the end is
             // dropped, so refreshing never grows a list.
             if (req.Level < list.Count)
@@ -96,6 +96,12 @@ namespace Misalio.Core.Services
                 list[req.Level] = req;
             }
         }
+        /// <summary>
+        /// The answer's ISBN-13, or the number asked for when the request failed.
+        /// </summary>
+        private static ISBN AskedOrAnswered(IGetBookInfoRequest req)
+            => req.ResponseISBN13 != null ? req.ResponseISBN13 : ISBN.Parse(req.ISBN!);
+
         private void LinkReqList(string isbn10, string isbn13, bool firstInCart, List<IGetBookInfoRequest> list)
         {
             // Also files the list under both numbers from the response, so a later lookup by
@@ -151,7 +157,7 @@ namespace Misalio.Core.Services
                     await req.WaitAsync();
                     if (req.ResponseTime < expire)
                     {
-                        var nreq = _misalioApiService.CreateGetBookInfo(req.ResponseISBN13, level, req.FirstInCart);
+                        var nreq = _misalioApiService.CreateGetBookInfo(AskedOrAnswered(req), level, req.FirstInCart);
                         // Not awaited, so all stale levels refresh at once; they are awaited
                         // together below.
                         nreq.SendAsync();
@@ -244,7 +250,7 @@ namespace Misalio.Core.Services
         }
 
         /// <summary>
-        /// Entries older than one minute are discarded first. A request for the same count is
+        /// Answered entries older than one minute are discarded first. A request for the same count is
         /// reused even while pending. Otherwise all pending ones are awaited and matched by
         /// ResponseCount, since the returned count may differ from the requested one.
         /// </summary>
@@ -252,7 +258,7 @@ namespace Misalio.Core.Services
         {
             var list = GetReq2(isbn.Value, firstInCart, condition);
             var expire = DateTime.Now.AddMinutes(-1);
-            list.RemoveAll(it => it.ResponseTime < expire);
+            list.RemoveAll(it => it.IsCompleted && it.ResponseTime < expire);
             var exreq = list.FirstOrDefault(it => it.RequestCount == count);
             if (exreq is not null)
             {

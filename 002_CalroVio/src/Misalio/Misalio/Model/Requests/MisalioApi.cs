@@ -203,7 +203,7 @@ internal class GetBookInfoRequest : IGetBookInfoRequest
     {
         switch (condition)
         { 
-            case ConditionTypes.Average:
+            case ConditionTypes.Acceptable:
                 return _result.text.Average;
             case ConditionTypes.Good:
                 return _result.text.Good;
@@ -293,12 +293,12 @@ internal class GetBookInfoRequest : IGetBookInfoRequest
         }
 
         // The description is built even on failure so the UI can show the error text next to the
-        // ISBN.
+        // ISBN; a number the answer lacks is the one asked for.
         BookDescription = new BookDescription(
             _result.image, 
             _result.title, 
-            _result.isbn13,
-            _result.isbn10, 
+            _result.isbn13 ?? ISBN,
+            _result.isbn10 ?? ISBN, 
             _result.GetBookCover(),
             ErrorOrNull
         );
