@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 
 namespace AKJson
@@ -16,6 +17,11 @@ namespace AKJson
     /// </summary>
     public static class Json
     {
+        /// <summary>
+        /// Escapes only what JSON needs, so text stays readable.
+        /// </summary>
+        private static readonly JsonSerializerOptions Plain = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
         public static string Encode(object? value)
         {
             var sb = new StringBuilder();
@@ -37,13 +43,13 @@ namespace AKJson
                     sb.Append("null");
                     break;
                 case string s:
-                    sb.Append(JsonSerializer.Serialize(s));
+                    sb.Append(JsonSerializer.Serialize(s, Plain));
                     break;
                 case bool b:
                     sb.Append(b ? "true" : "false");
                     break;
                 case Enum e:
-                    sb.Append(JsonSerializer.Serialize(e.ToString()));
+                    sb.Append(JsonSerializer.Serialize(e.ToString(), Plain));
                     break;
                 case IFormattable number when value.GetType().IsPrimitive || value is decimal:
                     sb.Append(number.ToString(null, CultureInfo.InvariantCulture));
@@ -56,7 +62,7 @@ namespace AKJson
                         if (!first)
                             sb.Append(',');
                         first = false;
-                        sb.Append(JsonSerializer.Serialize(Convert.ToString(entry.Key, CultureInfo.InvariantCulture)));
+                        sb.Append(JsonSerializer.Serialize(Convert.ToString(entry.Key, CultureInfo.InvariantCulture), Plain));
                         sb.Append(':');
                         Write(sb, entry.Value);
                     }
@@ -82,7 +88,7 @@ namespace AKJson
                         if (!firstMember)
                             sb.Append(',');
                         firstMember = false;
-                        sb.Append(JsonSerializer.Serialize(key));
+                        sb.Append(JsonSerializer.Serialize(key, Plain));
                         sb.Append(':');
                         Write(sb, member is FieldInfo field ? field.GetValue(value) : ((PropertyInfo)member).GetValue(value));
                     }
@@ -156,9 +162,9 @@ namespace AKJson
                 return list;
             }
 
-            var result = Activator.CreateInstance(type, true)!;
             if (element.ValueKind != JsonValueKind.Object)
-                return result;
+                throw new InvalidOperationException($"{element.ValueKind} is not a {type.Name}");
+            var result = Activator.CreateInstance(type, true)!;
             var members = Members(type).GroupBy(it => it.Key).ToDictionary(it => it.Key, it => it.First().Member);
             foreach (var property in element.EnumerateObject())
             {
@@ -188,7 +194,7 @@ namespace AKJson
             JsonValueKind.Object => element.EnumerateObject().ToDictionary(it => it.Name, it => ReadAny(it.Value)),
             JsonValueKind.Array => element.EnumerateArray().Select(ReadAny).ToList(),
             JsonValueKind.String => element.GetString(),
-            JsonValueKind.Number => element.TryGetInt64(out var l) ? l : element.GetDouble(),
+            JsonValueKind.Number => element.TryGetInt64(out var l) ? (object)l : element.GetDouble(),
             JsonValueKind.True => true,
             JsonValueKind.False => false,
             _ => null

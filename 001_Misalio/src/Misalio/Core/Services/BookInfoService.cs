@@ -88,7 +88,8 @@ namespace Misalio.Core.Services
         }
         private void SaveReq(IGetBookInfoRequest req)
         {
-            var list = GetReqList(AskedOrAnswered(req), req.FirstInCart);
+            // Filed under the number the refresh asked for, a key of the list it refreshes.
+            var list = GetReqList(ISBN.Parse(req.ISBN!), req.FirstInCart);
             // Only an existing level slot is replaced; a response for a level past the end is
             // dropped, so refreshing never grows a list.
             if (req.Level < list.Count)
