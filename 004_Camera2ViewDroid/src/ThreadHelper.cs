@@ -27,7 +27,8 @@ internal class ThreadHelper {
 
 	public static async Task RunOnMainThreadAsync(Action action) {
 		var tcs = new System.Threading.Tasks.TaskCompletionSource();
-		RunOnMainThread(() => {action.Invoke(); tcs.TrySetResult();});
+		// A throwing action is logged, so the awaiting frame loop still goes on.
+		RunOnMainThread(() => { try { action.Invoke(); } catch (System.Exception e) { Console.WriteLine($"### {e}"); } tcs.TrySetResult(); });
 		await tcs.Task;
 	}
 

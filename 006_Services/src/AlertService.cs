@@ -46,7 +46,7 @@ namespace Services
                 messageDialogBuilder.SetNegativeButton(cancel, (s, e) => { completion.TrySetResult(false); });
             }
 
-            var dialog = messageDialogBuilder.Show();
+            var dialog = messageDialogBuilder.Create();
 
             if (dialog?.FindViewById(Android.Resource.Id.Message) is TextView alert)
             {

@@ -167,6 +167,9 @@ namespace Services
 
         public void Cancel(LocalNotificationRequest request)
         {
+            var requests = StaticNotificationStorage.GetRequests();
+            requests.RemoveAll(it => it.Id == request.Id);
+            StaticNotificationStorage.UpdateRequests(requests);
             NotificationUtils.CancelAlarm(_appLifecycleService.ApplicationConext, request.Id);
         }
 

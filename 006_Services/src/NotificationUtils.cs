@@ -19,7 +19,8 @@ namespace Services
 
             var json = NotificationDataMapper.Encode(reaction);
             launchIntent.PutExtra("reaction_json", json);
-            return PendingIntent.GetActivity(context, 0, launchIntent, OneShotFlag());
+            // A request code of its own, so each notification keeps its own extras.
+            return PendingIntent.GetActivity(context, reaction.GetHashCode(), launchIntent, OneShotFlag());
         }
 
         private static PendingIntentFlags OneShotFlag()

@@ -72,7 +72,11 @@ namespace Services {
 			// graphRequestCallback before ExecuteAndWait returns.
 			var response = await Task.Run(() => requestMe.ExecuteAndWait());
 			Log.Info(response.RawResponse);
-			var obj = graphRequestCallback.Response.JSONObject;
+			var obj = graphRequestCallback.Response?.JSONObject;
+			if (obj == null) {
+				OnError($"Graph request failed | {response?.RawResponse}");
+				return null;
+			}
 
 			string id = obj.OptString("id", null);
 			var email = obj.OptString("email", null);
