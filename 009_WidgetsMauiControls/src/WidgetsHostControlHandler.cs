@@ -12,7 +12,8 @@ public class WidgetsHostControlHandler: ViewHandler<WidgetsHostControl, ViewGrou
     public static PropertyMapper<WidgetsHostControl, WidgetsHostControlHandler> ViewMapper = new
         PropertyMapper<WidgetsHostControl, WidgetsHostControlHandler>
     {
-        [nameof(WidgetsHostControl.Content)] = MapContent
+        [nameof(WidgetsHostControl.Content)] = MapContent,
+        [nameof(WidgetsHostControl.Theme)] = (handler, control) => handler._rootWidget.Theme = control.Theme
     };
 
     public static CommandMapper<WidgetsHostControl, WidgetsHostControlHandler> CommandMapper = new();
@@ -22,11 +23,12 @@ public class WidgetsHostControlHandler: ViewHandler<WidgetsHostControl, ViewGrou
     }
 
     /// <summary>
-    /// Every handler on the same screen shares that screen's factory.
+    /// Every handler on the same screen shares that screen's factory; the activity comes from the
+    /// MAUI context's services.
     /// </summary>
     protected override ViewGroup CreatePlatformView()
     {
-        return ViewFactoryServiceContainer.GetFactory(Context).GetView(_rootWidget);
+        return ViewFactoryServiceContainer.GetFactory((Android.App.Activity)MauiContext!.Services.GetService(typeof(Android.App.Activity))!).GetView(_rootWidget);
     }
 
     protected override void ConnectHandler(ViewGroup e)

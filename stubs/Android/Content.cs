@@ -17,6 +17,7 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string PowerService = "power";
         public const string CameraService = "camera";
+        public const string InputMethodService = "input_method";
 
         /// <summary>
         /// Where the app's files live: the setting ANDROID_DATA_DIR, else a folder in /tmp.
@@ -61,6 +62,7 @@ namespace Android.Content
             NotificationService => App.NotificationManager.Instance,
             PowerService => new PowerManager(),
             CameraService => new Hardware.Camera2.CameraManager(),
+            InputMethodService => Views.InputMethods.InputMethodManager.Instance,
             _ => null
         };
 

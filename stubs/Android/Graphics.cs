@@ -92,6 +92,145 @@ namespace Android.Graphics
         public int Save() => Sk.Save();
         public void Restore() => Sk.Restore();
         public void Translate(float dx, float dy) => Sk.Translate(dx, dy);
+        public void Rotate(float degrees, float px, float py) => Sk.RotateDegrees(degrees, px, py);
+        public bool ClipRect(float left, float top, float right, float bottom)
+        {
+            Sk.ClipRect(new SKRect(left, top, right, bottom));
+            return true;
+        }
+        public void DrawPath(Path path, Paint paint) => Sk.DrawPath(path.Sk, paint.Sk);
+        public void DrawText(string text, float x, float y, Paint paint) => Sk.DrawText(text, x, y, paint.Font, paint.Sk);
+        public void DrawBitmap(Bitmap bitmap, Rect? src, RectF dst, Paint? paint)
+            => Sk.DrawBitmap(bitmap.Sk, src?.ToSk() ?? SKRect.Create(bitmap.Width, bitmap.Height), dst.ToSk(), paint?.Sk);
+
+        public void DrawVertices(VertexMode mode, int vertexCount, float[] verts, int vertOffset, float[]? texs, int texOffset, int[]? colors, int colorOffset, short[]? indices, int indexOffset, int indexCount, Paint paint)
+        {
+            SKPoint[] Points(float[] values, int offset) => Enumerable.Range(0, vertexCount / 2).Select(i => new SKPoint(values[offset + i * 2], values[offset + i * 2 + 1])).ToArray();
+            Sk.DrawVertices(SKVertexMode.Triangles, Points(verts, vertOffset), texs == null ? null : Points(texs, texOffset), null, paint.Sk);
+        }
+
+        public enum VertexMode
+        {
+            Triangles = 0
+        }
+    }
+
+    public class Rect(int left, int top, int right, int bottom) : Java.Lang.Object
+    {
+        internal SKRect ToSk() => new(left, top, right, bottom);
+    }
+
+    public class RectF(float left, float top, float right, float bottom) : Java.Lang.Object
+    {
+        internal SKRect ToSk() => new(left, top, right, bottom);
+    }
+
+    public class Path : Java.Lang.Object
+    {
+        internal readonly SKPath Sk = new();
+
+        public void MoveTo(float x, float y) => Sk.MoveTo(x, y);
+        public void LineTo(float x, float y) => Sk.LineTo(x, y);
+        public void ArcTo(RectF oval, float startAngle, float sweepAngle, bool forceMoveTo) => Sk.ArcTo(oval.ToSk(), startAngle, sweepAngle, forceMoveTo);
+        public void Close() => Sk.Close();
+    }
+
+    public class Typeface : Java.Lang.Object
+    {
+        internal readonly SKTypeface Sk;
+
+        private Typeface(SKTypeface typeface) => Sk = typeface;
+
+        /// <summary>
+        /// DejaVu Sans where the machine has it, as on a device that has no font of the app's.
+        /// </summary>
+        public static Typeface Default { get; } = new(File.Exists("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")
+            ? SKTypeface.FromFile("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf")
+            : SKTypeface.Default);
+
+        public static Typeface? CreateFromFile(string path) => SKTypeface.FromFile(path) is { } typeface ? new Typeface(typeface) : null;
+    }
+
+    public class Paint : Java.Lang.Object
+    {
+        internal readonly SKPaint Sk = new() { IsAntialias = true };
+        internal readonly SKFont Font = new(Typeface.Default.Sk, 12);
+
+        public Paint()
+        {
+        }
+
+        public Paint(PaintFlags flags) => AntiAlias = flags.HasFlag(PaintFlags.AntiAlias);
+
+        public bool AntiAlias { get => Sk.IsAntialias; set => Sk.IsAntialias = value; }
+        public Color Color { set => Sk.Color = value.ToSk(); }
+        public float StrokeWidth { get => Sk.StrokeWidth; set => Sk.StrokeWidth = value; }
+        public float TextSize { get => Font.Size; set => Font.Size = value; }
+
+        public void SetStyle(Style style) => Sk.Style = style == Style.Stroke ? SKPaintStyle.Stroke : SKPaintStyle.Fill;
+        public Typeface? SetTypeface(Typeface? typeface)
+        {
+            Font.Typeface = (typeface ?? Typeface.Default).Sk;
+            return typeface;
+        }
+
+        public Shader? SetShader(Shader? shader)
+        {
+            Sk.Shader = shader?.Sk;
+            return shader;
+        }
+
+        public float MeasureText(string text) => Font.MeasureText(text);
+
+        /// <summary>
+        /// Ascent is negative: above the baseline.
+        /// </summary>
+        public FontMetrics GetFontMetrics()
+        {
+            Font.GetFontMetrics(out var metrics);
+            return new FontMetrics { Ascent = metrics.Ascent, Descent = metrics.Descent, Leading = metrics.Leading };
+        }
+
+        public float FontSpacing => Font.Spacing;
+
+        public class FontMetrics : Java.Lang.Object
+        {
+            public float Ascent;
+            public float Descent;
+            public float Leading;
+        }
+
+        public enum Style
+        {
+            Fill = 0,
+            Stroke = 1
+        }
+    }
+
+    [Flags]
+    public enum PaintFlags
+    {
+        AntiAlias = 1
+    }
+
+    public class Shader : Java.Lang.Object
+    {
+        internal virtual SKShader? Sk => null;
+
+        public enum TileMode
+        {
+            Clamp = 0
+        }
+    }
+
+    public class BitmapShader(Bitmap bitmap, Shader.TileMode tileX, Shader.TileMode tileY) : Shader
+    {
+        internal override SKShader Sk => SKShader.CreateBitmap(bitmap.Sk, SKShaderTileMode.Clamp, SKShaderTileMode.Clamp);
+    }
+
+    public static class BitmapFactory
+    {
+        public static Bitmap? DecodeStream(Stream stream) => SKBitmap.Decode(stream) is { } bitmap ? new Bitmap(bitmap) : null;
     }
 }
 

@@ -100,6 +100,41 @@ namespace Android.Views
 
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
+        /// <summary>
+        /// The view that has the keyboard's input.
+        /// </summary>
+        public static View? FocusedView { get; private set; }
+
+        public bool IsFocused => FocusedView == this;
+
+        public event EventHandler<FocusChangeEventArgs>? FocusChange;
+
+        public Java.Lang.Object WindowToken { get; } = new();
+
+        public bool RequestFocus()
+        {
+            if (FocusedView == this)
+                return true;
+            var old = FocusedView;
+            FocusedView = this;
+            old?.FocusChange?.Invoke(old, new FocusChangeEventArgs(false));
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+            return true;
+        }
+
+        public void ClearFocus()
+        {
+            if (FocusedView != this)
+                return;
+            FocusedView = null;
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
+        }
+
+        public class FocusChangeEventArgs(bool hasFocus) : EventArgs
+        {
+            public bool HasFocus => hasFocus;
+        }
+
         public IEnumerable<View> Descendants() => Children.SelectMany(it => new[] { it }.Concat(it.Descendants()));
     }
 
@@ -198,10 +233,53 @@ namespace Android.Widget
         }
     }
 
+    /// <summary>
+    /// Draws its text, or its hint when empty, in one line at its top left.
+    /// </summary>
     public class TextView(Context? context) : Views.View(context)
     {
-        public string? Text { get; set; }
+        private string? _text;
+        private readonly Paint _paint = new() { TextSize = 14 };
+
         public Views.GravityFlags Gravity { get; set; }
+        public string? Hint { get; set; }
+        public float TextSize { get => _paint.TextSize; set => _paint.TextSize = value; }
+        public Typeface? Typeface { get; set; }
+
+        public string? Text
+        {
+            get => _text;
+            set
+            {
+                if (_text == value)
+                    return;
+                _text = value;
+                TextChanged?.Invoke(this, new Text.TextChangedEventArgs(value));
+            }
+        }
+
+        public event EventHandler<Text.TextChangedEventArgs>? TextChanged;
+
+        public void SetTextColor(Color color) => _paint.Color = color;
+
+        protected override void OnDraw(Canvas canvas)
+        {
+            _paint.SetTypeface(Typeface);
+            var shown = string.IsNullOrEmpty(_text) ? Hint : _text;
+            if (!string.IsNullOrEmpty(shown))
+                canvas.DrawText(shown, 0, -_paint.GetFontMetrics().Ascent, _paint);
+        }
+    }
+
+    public class EditText(Context? context) : TextView(context)
+    {
+        public Text.InputTypes InputType { get; set; }
+        public int SelectionStart { get; private set; }
+        public int SelectionEnd { get; private set; }
+
+        public void SetSelection(int start, int stop) => (SelectionStart, SelectionEnd) = (start, stop);
+
+        public void SetSelection(int index) => SetSelection(index, index);
     }
 
     public class RemoteViews(string? packageName, int layoutId) : Java.Lang.Object
@@ -212,6 +290,65 @@ namespace Android.Widget
 
         public void SetViewVisibility(int viewId, Views.ViewStates visibility)
         {
+        }
+    }
+}
+
+namespace Android.Text
+{
+    [Flags]
+    public enum InputTypes
+    {
+        Null = 0,
+        ClassText = 1,
+        ClassNumber = 2,
+        ClassPhone = 3,
+        NumberFlagDecimal = 8192
+    }
+
+    public class TextChangedEventArgs(string? text) : EventArgs
+    {
+        public IEnumerable<char>? Text => text;
+    }
+}
+
+namespace Android.Views.InputMethods
+{
+    [Flags]
+    public enum ShowFlags
+    {
+        Implicit = 1
+    }
+
+    [Flags]
+    public enum HideSoftInputFlags
+    {
+        None = 0
+    }
+
+    /// <summary>
+    /// Whether the soft keyboard is up, for the host to lay the screen out around it.
+    /// </summary>
+    public class InputMethodManager : Java.Lang.Object
+    {
+        internal static readonly InputMethodManager Instance = new();
+
+        public static bool KeyboardShown { get; private set; }
+
+        public static event Action? KeyboardChanged;
+
+        public bool ShowSoftInput(View view, ShowFlags flags) => Set(true);
+
+        public bool HideSoftInputFromWindow(Java.Lang.Object? windowToken, HideSoftInputFlags flags) => Set(false);
+
+        private static bool Set(bool shown)
+        {
+            if (KeyboardShown != shown)
+            {
+                KeyboardShown = shown;
+                KeyboardChanged?.Invoke();
+            }
+            return true;
         }
     }
 }
