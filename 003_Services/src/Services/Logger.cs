@@ -17,7 +17,7 @@ namespace Services
         }
 
         public void Debug(string message) => Write("DEBUG", message);
-        public void Info(string message) => Write("INFO", message);
+        public void Info(object message) => Write("INFO", message?.ToString());
         public void Warn(Exception exception) => Write("WARN", exception?.ToString());
         public void Error(Exception exception) => Write("ERROR", exception?.ToString());
         public void Error(string message) => Write("ERROR", message);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -67,10 +66,5 @@ namespace Utils
                 sb.Append(b.ToString("x2"));
             return sb.ToString();
         }
-
-        /// <summary>
-        /// "$12.50": dollars with two decimals, whatever the device's culture.
-        /// </summary>
-        public static string ToUsdString(this double self) => "$" + self.ToString("0.00", CultureInfo.InvariantCulture);
     }
 }

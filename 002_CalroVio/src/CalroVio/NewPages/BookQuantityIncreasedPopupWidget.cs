@@ -37,7 +37,7 @@ namespace CalroVio.NewPages
 			};
 			// This measures two lines of text with tall and descending glyphs at size 16, so the
 			// title box holds exactly two lines before ellipsizing.
-			var bookTitleHeight = imageRepository.Normal.MeasureText("Wbd\nqp", 16)!.Value.Height;
+			var bookTitleHeight = imageRepository.Normal.MeasureText("Wbd\nqp", 16).Height;
 			_title = new Widgets.Core.TextWidget
 			{
 				Text = "fjhasgdkfjh asjhdfgkaj\najsdf hsagduyy hsdgajhs",

@@ -141,7 +141,9 @@ class CameraVisorWidget : OverflowWidget
         // The size is fixed before the frame is published, so subscribers see the camera already
         // sized to this frame.
         UpdateCameraSize(value);
-        FrameValue.Value = value;
+        // Only frames are published; the null the camera starts with is not.
+        if (value != null)
+            FrameValue.Value = value;
     }
 
     void UpdateCameraSize(FrameResult? value)

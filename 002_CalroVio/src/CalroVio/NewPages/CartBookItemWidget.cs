@@ -1,4 +1,5 @@
 using Misalio;
+using Misalio.Core.Models;
 using Misalio.Core.Services;
 using Misalio.Model;
 using Utils;

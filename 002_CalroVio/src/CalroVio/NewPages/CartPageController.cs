@@ -1,9 +1,7 @@
 using Misalio;
-using Misalio.Core.Local;
 using Misalio.Core.Models;
-using Misalio.Helpers;
 using Misalio.Model;
-using Misalio.Storyboards.MainStoryboardTemplate2;
+using static Misalio.Storyboards.MainStoryboardTemplate2;
 using Utils;
 
 namespace CalroVio.NewPages;

@@ -177,7 +177,7 @@ internal class Checkout2PageWidget : DefaultPageWidgetBase
 
         var next = new ButtonWidget
         {
-            StyleId = StyleId.Primary,
+            StyleId = MisalioTheme.PrimaryStyle,
             Text = "Next",
             Constraints =
             {

@@ -1,7 +1,6 @@
 using Widgets.Core;
 using Widgets.Ext;
 using Widgets.Maui.Controls;
-using Widgets.Maui.Controls.Implementations;
 
 namespace CalroVio.NewPages
 {

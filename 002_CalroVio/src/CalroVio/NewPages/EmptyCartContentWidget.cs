@@ -67,7 +67,7 @@ internal class EmptyCartContentWidget : OverflowWidget
                 TopBottom = 8
             },
             Text = "Sell now",
-            StyleId = StyleId.Primary,
+            StyleId = MisalioTheme.PrimaryStyle,
             ClickAction = () => SellNowClick?.Invoke()
         };
 

@@ -82,7 +82,7 @@ namespace CalroVio.NewPages
             }
             finally
             {
-                Utils.Tasks.DeleteCts(ref cts);
+                Utils.Tasks.DeleteCts(ref _cts);
             }
         }
 
@@ -242,7 +242,7 @@ namespace CalroVio.NewPages
                     _lastScannedTime = DateTime.Now;
                     
                     AddIsbn(isbn);
-                    _tracker.TrackEvent("Scaned", "ISBN", it: isbn);
+                    _tracker.TrackEvent("Scaned", "ISBN", value1: isbn);
                     break;
                 }
         }
@@ -252,7 +252,7 @@ namespace CalroVio.NewPages
             if (ISBN.TryParse(str, out var isbn))
             {
                 AddIsbn(isbn);
-                _tracker.TrackEvent("EnterISBNmanual", "ISBN", it: isbn);
+                _tracker.TrackEvent("EnterISBNmanual", "ISBN", value1: isbn);
             }
             else if (str.Length == 10 || str.Length == 13)
                 (_page as HomePageWidget)?.ShowErrorToast(str, "Wrong ISBN");
@@ -270,7 +270,7 @@ namespace CalroVio.NewPages
             if (ISBN.TryParse(str, out var isbn))
             {
                 AddIsbn(isbn);
-                _tracker.TrackEvent("EnterISBNmanual", "ISBN", it: isbn);
+                _tracker.TrackEvent("EnterISBNmanual", "ISBN", value1: isbn);
             }
             else if (str.Length == 13)
                 _page.ShowErrorToast(str, "Wrong ISBN");
@@ -322,7 +322,7 @@ namespace CalroVio.NewPages
                 }
 
                 var item = new CartItem2(isbn13: isbn3, 1, ConditionTypes.Acceptable, EditionTypes.CurrentEdition,
-                    isFirstBookInCart: _cart.Items.Count == 0);
+                    firstInCart: _cart.Items.Count == 0);
                 var (price, priceErr) = await item.GetPriceAsync2(_bookInfoService);
 
                 if (priceErr != null)

@@ -9,19 +9,6 @@ using ISBN = Utils.ISBN;
 
 namespace CalroVio.NewPages
 {
-    interface IHomePageListener
-    {
-        void OnTorchChanged(bool value);
-        void OpenSettings();
-        void OnBarcodeScanned(FrameResult frameResult);
-        void OnBookConfirmed(ISBN isbn);
-        void OnBookConfirmationCancelled();
-        void OnSearch(string str);
-        void OnTextChanged(string str);
-        void OpenProfile();
-        void OpenCart();
-    }
-    
     /// <summary>
     /// Scan screen layout: camera, manual entry, popups and menus. Every user action is forwarded
     /// to Listener.

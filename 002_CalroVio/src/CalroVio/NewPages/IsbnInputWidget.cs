@@ -38,7 +38,7 @@ internal class IsbnInputWidget : OverflowWidget
         };
         _input.TextValue.Add(OnTextChanged);
         _input.FocusedValue.Add(OnFocusChanged);
-        var search = new ButtonWidget()
+        var searchButton = new ButtonWidget()
         {
             Icon = imageRepository.GetImage("search.png"),
             IconSize = (24, 24),
@@ -58,7 +58,7 @@ internal class IsbnInputWidget : OverflowWidget
         };
         
         
-        Widgets = (_inputBg, search, _input, _clear);
+        Widgets = (_inputBg, searchButton, _input, _clear);
     }
 
     private void OnClearTextCommand()

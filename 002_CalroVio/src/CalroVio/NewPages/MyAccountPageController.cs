@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Misalio;
 using Misalio.Model;
-using Misalio.Storyboards.MainStoryboardTemplate2;
+using static Misalio.Storyboards.MainStoryboardTemplate2;
 using Services;
 
 namespace CalroVio.NewPages

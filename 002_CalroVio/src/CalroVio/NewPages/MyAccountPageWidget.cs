@@ -1,6 +1,5 @@
 using Misalio.Core;
-using CommonPages.@base;
-using Pages;
+using Misalio;
 using Services;
 using Widgets.Core;
 using Widgets.Ext;

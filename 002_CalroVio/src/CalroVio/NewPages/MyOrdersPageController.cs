@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Misalio.Storyboards.MainStoryboardTemplate2;
+using static Misalio.Storyboards.MainStoryboardTemplate2;
 using Widgets.Core;
 using Widgets.Ext;
 using static Utils.EnumerableExtensions;

@@ -34,7 +34,7 @@ namespace CalroVio.NewPages
         FillColor = (255, 255, 255)
       };
       // The callback's argument is ignored; FilterText is copied from _input.Text instead.
-      _input = new IsbnInputWidget(imageRepository, OnTextChanged)
+      _input = new IsbnInputWidget(imageRepository, OnTextChanged, OnTextChanged)
       {
         InputType = TextInputWidget.InputTypes.None,
         Constraints =
@@ -83,7 +83,7 @@ namespace CalroVio.NewPages
         Header = "Statuses",
         Visible = false
       };
-      var layoutWidget = new DefaultContentPageLayoutWidget(platformInfo, topMenu, grid);
+      var layoutWidget = new DefaultContentPageLayoutWidget(platformInfo, topMenu, grid, null);
       // Order is draw order: the popup, loading, alert and no-internet layers come after the
       // content, so they sit above it.
       Widgets = (background, layoutWidget, _statusesPopup, _loading, _alert, _noInternet);
@@ -101,7 +101,7 @@ namespace CalroVio.NewPages
     {
       UnfocusAll();
       var allStatuses = OrderStatusUtils.All
-        .Select(it => (it.human, false))
+        .Select(it => (it.str, false))
         .ToList();
       _statusesPopup.SetItems(allStatuses);
       _statusesPopup.SelectItemAction = OnStatusChanged;

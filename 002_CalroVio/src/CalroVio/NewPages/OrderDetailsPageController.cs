@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Misalio;
 using Misalio.Core.Services;
 using Misalio.Model;
-using Misalio.Storyboards.MainStoryboardTemplate2;
+using static Misalio.Storyboards.MainStoryboardTemplate2;
 
 namespace CalroVio.NewPages
 {

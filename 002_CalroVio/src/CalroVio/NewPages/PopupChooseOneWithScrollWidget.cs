@@ -27,6 +27,36 @@ internal class PopupChooseOneWithScrollWidget : PopupWidget3Base
         return stack;
     }
     
+    public PopupChooseOneWithScrollWidget(ImageRepository imageRepository) : base(CreateFG(out var frame))
+    {
+        _headerText = new TextWidget()
+        {
+            TextColor = 0x000000CCu,
+            HorizontalTextAlignment = TextAlignment.Left,
+            Font = imageRepository.SemiBold,
+            FontSize = 18,
+        };
+        _headerHost = new HorizontalGridWidget()
+        {
+            Constraints = { Left = 5, Height = 30, Bottom = 10 },
+            Widgets = (
+                _headerText,
+                new ButtonWidget()
+                {
+                    Constraints = { Size = (30, 30), },
+                    Icon = imageRepository.GetImage("close_dialog_cross.png"),
+                    ClickAction = OnClose
+                }
+            )
+        };
+        _verticalStack = new VerticalStackWidget();
+        // The list scrolls inside a card of fixed height, under the header.
+        _scroll = new ScrollWidget() { Content = _verticalStack, Constraints = { Height = 360 } };
+        frame.Padding = 10;
+        frame.Constraints.Size = (300, 420);
+        frame.Widgets = (_headerHost, _scroll);
+    }
+
     void OnClose()
     {
         Visible = false;

@@ -1,6 +1,6 @@
 using System.Threading.Tasks;
 using Misalio;
-using Misalio.Storyboards.MainStoryboardTemplate2;
+using static Misalio.Storyboards.MainStoryboardTemplate2;
 
 namespace CalroVio.NewPages
 {

@@ -37,6 +37,6 @@ namespace Misalio.Pages2
         }
 
         protected override bool OnBackButtonPressed() 
-            => this.OnBackButtonPressed(base.OnBackButtonPressed);
+            => PageUtils.OnBackButtonPressed(this, base.OnBackButtonPressed);
     }
 }

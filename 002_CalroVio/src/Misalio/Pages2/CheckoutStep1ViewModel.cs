@@ -1,4 +1,3 @@
-using Misalio.Entities;
 using Misalio.Storyboards;
 using Services;
 using System;

@@ -1,16 +1,13 @@
 using System.Collections;
 using Utils;
-using SubmitResponse = Misalio.AndroidServices.SubmitResponse;
-using CheckPromoResponse = Misalio.AndroidServices.CheckPromoResponse;
-using AndroidServices = Misalio.AndroidServices;
+using SubmitResponse = Misalio.SubmitResponse;
+using CheckPromoResponse = Misalio.CheckPromoResponse;
 using Misalio.Core;
 using Misalio.Core.Services;
 using Misalio.Model;
-using TorlaTo;
-using MisalioCore.Services;
 using ICart = Misalio.Model.ICart;
 using IBookInfoService = Misalio.Core.Services.IBookInfoService;
-using IAlertService = TorlaTo.IAlertService;
+using IAlertService = Services.IAlertService;
 using Microsoft.Maui.Controls;
 
 namespace Misalio.Pages2;
@@ -217,13 +214,13 @@ class CheckoutStep3ViewModel : NotifyPropertyChanged {
                 throw new Exception("PayPal email is incorrect");
             }
             // build request
-            var products = new List<AndroidServices.SubmitRequest.Product>();
+            var products = new List<SubmitRequest.Product>();
             foreach (var it in _cart.Items) {
                 // A cart line is split into per-level quantities; the list index is sent as the
                 // level.
                 var splitLevels = await _bookInfoService.SplitByLevelsAsync(it.ISBN13!, it.Quantity, it.FirstInCart);
                 for (int i = 0; i < splitLevels.Count; i++) {
-                    var product = new AndroidServices.SubmitRequest.Product() {
+                    var product = new SubmitRequest.Product() {
                         edition = MisalioApi.GetApiEdition(it.Edition),
                         condition = MisalioApi.GetApiCondition(it.Condition),
                         level = i,
@@ -236,7 +233,7 @@ class CheckoutStep3ViewModel : NotifyPropertyChanged {
 
             // submit
             var orderOffer = await GetTotalOfferWithBonus();
-            var result = await MisalioApi.Submit(new AndroidServices.SubmitRequest() {
+            var result = await MisalioApi.Submit(new SubmitRequest() {
                 bonusId = _bonus?.bonusId,
                 paypalEmail = PaypalEmail,
                 payType = IsPaypalMethod ? "paypal" : "check",

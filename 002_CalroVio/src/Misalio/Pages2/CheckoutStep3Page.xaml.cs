@@ -3,7 +3,6 @@ using Utils;
 namespace Misalio.Pages2;
 
 [global::Microsoft.Maui.Controls.Xaml.XamlCompilation(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
-[global::Microsoft.Maui.Controls.Xaml.XamlFilePath(@"Pages\Checkout\CheckoutStep3Page.xaml")]
 public partial class CheckoutStep3Page : global::Microsoft.Maui.Controls.ContentPage
 {
 	private readonly global::Services.IPlatformInfo _platformInfo;
@@ -44,6 +43,6 @@ public partial class CheckoutStep3Page : global::Microsoft.Maui.Controls.Content
 	{
 		// Routes back presses through the shared handler, passing the base behaviour as its
 		// fallback.
-		return this.OnBackButtonPressed(() => base.OnBackButtonPressed());
+		return PageUtils.OnBackButtonPressed(this, () => base.OnBackButtonPressed());
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using CalroVio.Utils;
 using Misalio.QLib;
 using Utils;
 

@@ -36,6 +36,6 @@ public partial class LoginPage2 : ContentPage
     }
 
 
-    protected override bool OnBackButtonPressed() => this.OnBackButtonPressed(base.OnBackButtonPressed);
+    protected override bool OnBackButtonPressed() => PageUtils.OnBackButtonPressed(this, base.OnBackButtonPressed);
 
 }

@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Immutable;
 using System.Threading.Tasks;
-using Misalio.Api;
-using Misalio.Core.Api;
-using Misalio.Core.Helpers;
 using Misalio.Core.Services;
 using Misalio.Model;
-using TorlaTo;
-using Java.IO;
 using Utils;
 using Task = System.Threading.Tasks.Task;
 

@@ -1,6 +1,4 @@
 using System;
-using Misalio.Misalio.Interfaces;
-using Misalio.Misalio.Interfaces.Services;
 using Misalio.Core.Services;
 using Misalio.Model;
 using Services;

@@ -2,16 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Misalio.AbstractEtc;
 using Misalio.Core.Services;
 using Misalio.Model;
 using Misalio.Pages2;
-using Misalio.Storyboard;
-using Misalio.Utils;
-using CalroVio.Pages;
-using TorlaTo;
-using CommonUtils;
-using Kits;
 using Microsoft.Maui.Controls;
 using Services;
 using Utils;
@@ -229,7 +222,7 @@ namespace Misalio.Storyboards
         private async Task ShowPageAsync<TController>(TController controller, Func<TController, Task> runAsync)
             where TController : NewPages.DefaultPageControllerBase
         {
-            var page = new WidgetsHostPage { Controller = controller };
+            var page = new WidgetsHostPage { Controller = controller, Theme = _theme };
             _mainPageSetter(page);
             page.BindingContext = controller;
             await runAsync(controller);
@@ -333,7 +326,7 @@ namespace Misalio.Storyboards
                                 _cfg.Checkout_IsPaypalMethod = true;
                                 // Waits a second before re-validating so the server can record the
                                 // new PayPal identity. The inner Action is fired and not awaited,
-                                // which lets the urlLoaded callback return first.
+                                // which lets the onNavigated callback return first.
                                 await Task.Delay(1000);
                                 new Action(async () =>
                                 {
@@ -702,7 +695,7 @@ namespace Misalio.Storyboards
                         "Facebook sign in",
                         _servicesContainer,
                         "https://" + MisalioApi.Host + "/connect/facebook?is_mobile_app=true&_destination=/api/user/token/retrieve",
-                        urlLoaded: url =>
+                        onNavigating: url =>
                         {
                             AKUtils.Trace("Navigating:" + url);
                             // Returning true lets the web view keep loading every page until the
@@ -723,14 +716,14 @@ namespace Misalio.Storyboards
                                 if (result.TryGetValue("user", out var user) && result.TryGetValue("token", out var token))
                                 {
                                     _eventTracker.TrackEvent("SingIn", "success", "true", "type", "FB");
-                                    var session = new Session(result["user"], result["token"]);
+                                    var session = new Session(result["user"], result["token"], null);
                                     // Storing the session is fired and not awaited because
-                                    // urlLoaded has to return synchronously.
+                                    // onNavigating has to return synchronously.
                                     new Action(
                                         async () =>
                                         {
                                             session = await _sessionManager.UpdateSessionAsync(session);
-                                            state.CompleteWithContinue(session);
+                                            state.CompleteWithContinue(session, null);
                                         })();
                                 }
                             }
@@ -840,7 +833,7 @@ namespace Misalio.Storyboards
                     "Transactions History",
                     _servicesContainer,
                     url,
-                    urlLoaded: arg =>
+                    onNavigating: arg =>
                     {
                         // Returning false when the orders list is reached ends the page and
                         // cancels that navigation; WebOrder below uses the same rule.
@@ -962,7 +955,7 @@ namespace Misalio.Storyboards
                     "Order #" + orderId,
                     _servicesContainer,
                     url,
-                    urlLoaded: arg =>
+                    onNavigating: arg =>
                     {
                         if (arg.Contains("/user/orders/buyback"))
                         {

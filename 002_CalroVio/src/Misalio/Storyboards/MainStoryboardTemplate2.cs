@@ -2,8 +2,6 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using Misalio.Mobiles;
-using Misalio.States;
 using Misalio.Views;
 using Services;
 namespace Misalio.Storyboards;

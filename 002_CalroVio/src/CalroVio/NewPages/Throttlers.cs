@@ -1,8 +1,9 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Utils;
 
-namespace Utils {
+namespace CalroVio.NewPages {
 	/// <summary>
 	/// Runs the action with the value of the last Next once no other Next came for the delay.
 	/// </summary>
