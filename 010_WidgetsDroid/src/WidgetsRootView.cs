@@ -64,9 +64,14 @@ internal class WidgetsRootView : ViewGroup
     private static IEnumerable<AWidget> Shown(AWidget widget)
         => widget.Visible ? new[] { widget }.Concat(widget.InnerWidgets.SelectMany(Shown)) : Enumerable.Empty<AWidget>();
 
+    /// <summary>
+    /// Native views are drawn in the tree's order at their widgets, not over all the widgets.
+    /// </summary>
+    public override void Draw(Canvas canvas) => OnDraw(canvas);
+
     protected override void OnDraw(Canvas canvas) => Draw(canvas, _root);
 
-    private static void Draw(Canvas canvas, AWidget widget)
+    private void Draw(Canvas canvas, AWidget widget)
     {
         if (!widget.Visible)
             return;
@@ -77,6 +82,8 @@ internal class WidgetsRootView : ViewGroup
             canvas.ClipRect(0, 0, widget.Width, widget.Height);
         if (widget is CanvasWidget canvasWidget)
             VisualDrawer.Draw(canvas, canvasWidget.Visual);
+        if (_nativeViews.TryGetValue(widget, out var native))
+            native.Draw(canvas);
         foreach (var child in widget.InnerWidgets)
             Draw(canvas, child);
         canvas.Restore();

@@ -74,12 +74,19 @@ namespace Android.Content
     }
 
     /// <summary>
-    /// What the user granted; the host answers requests, and a second refusal is for good.
+    /// What the user granted, kept in the data folder as Android keeps it; the host answers
+    /// requests, and a second refusal is for good.
     /// </summary>
     public static class Permissions
     {
-        private static readonly Dictionary<string, PM.Permission> Granted = new();
-        private static readonly Dictionary<string, int> RefusalCounts = new();
+        private static string File => Path.Combine(Context.DataDirectory, "permissions.json");
+        private static readonly Dictionary<string, PM.Permission> Granted = Load().Granted;
+        private static readonly Dictionary<string, int> RefusalCounts = Load().RefusalCounts;
+
+        private static (Dictionary<string, PM.Permission> Granted, Dictionary<string, int> RefusalCounts) Load()
+            => System.IO.File.Exists(File)
+                ? JsonSerializer.Deserialize<(Dictionary<string, PM.Permission>, Dictionary<string, int>)>(System.IO.File.ReadAllText(File), new JsonSerializerOptions { IncludeFields = true })
+                : (new(), new());
 
         public static PM.Permission Check(string permission)
         {
@@ -100,6 +107,8 @@ namespace Android.Content
                 Granted[permission] = grant ? PM.Permission.Granted : PM.Permission.Denied;
                 if (!grant)
                     RefusalCounts[permission] = RefusalCounts.GetValueOrDefault(permission) + 1;
+                Directory.CreateDirectory(Context.DataDirectory);
+                System.IO.File.WriteAllText(File, JsonSerializer.Serialize((Granted, RefusalCounts), new JsonSerializerOptions { IncludeFields = true }));
             }
         }
     }
@@ -372,6 +381,10 @@ namespace Android.Content.Res
 {
     public class Resources : Java.Lang.Object
     {
+        public static Util.DisplayMetrics Screen { get; } = new();
+
+        public Util.DisplayMetrics DisplayMetrics => Screen;
+
         public Graphics.Color GetColor(int id) => new(0, 0, 0);
     }
 }

@@ -53,12 +53,14 @@ namespace Android.OS
         }
 
         /// <summary>
-        /// Runs what was posted, until nothing is left.
+        /// Runs what was posted, until nothing is left; how many ran.
         /// </summary>
-        public void RunPending()
+        public int RunPending()
         {
-            while (_queue.TryTake(out var action))
+            var count = 0;
+            for (; _queue.TryTake(out var action); count++)
                 action();
+            return count;
         }
 
         internal void Loop()
@@ -109,6 +111,18 @@ namespace Android.OS
         public override string ToString() => "Bundle[{" + string.Join(", ", _values.Select(it => $"{it.Key}={it.Value}")) + "}]";
     }
 
+    /// <summary>
+    /// Vibrates nothing: it counts how often it was asked to.
+    /// </summary>
+    public class Vibrator : Java.Lang.Object
+    {
+        public static Vibrator Default { get; } = new();
+
+        public int Vibrations { get; private set; }
+
+        public void Vibrate(TimeSpan duration) => Vibrations++;
+    }
+
     [Flags]
     public enum WakeLockFlags
     {
@@ -147,6 +161,16 @@ namespace Android.Util
             Console.WriteLine($"{level}/{tag}: {message}");
             return 0;
         }
+    }
+
+    /// <summary>
+    /// The screen's size in pixels and its density; the host sets them for the phone it plays.
+    /// </summary>
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public int WidthPixels { get; set; } = 390;
+        public int HeightPixels { get; set; } = 844;
+        public float Density { get; set; } = 1;
     }
 
     public class Size(int width, int height) : Java.Lang.Object

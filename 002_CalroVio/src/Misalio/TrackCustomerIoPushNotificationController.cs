@@ -6,7 +6,7 @@ namespace Misalio;
 /// Reports delivery and open of Customer.io push messages to its tracking endpoint, once per
 /// reaction.
 /// </summary>
-class TrackCustomerIoPushNotificationController
+public class TrackCustomerIoPushNotificationController
 {
     /// <summary>
     /// Where delivery and open events are posted.

@@ -26,8 +26,15 @@ internal class BottomMenuWidget : OverflowWidget
         }
     }
 
+    public const float ContentHeight = 49;
+
+    /// <summary>
+    /// Sits at the bottom of its parent, above the safe area, unless the parent places it.
+    /// </summary>
     public BottomMenuWidget(ImageRepository imageRepository, IPlatformInfo platformInfo, Action? openCamera, Action? openCart, Action? openProfile)
     {
+        Constraints.Height = ContentHeight + platformInfo.SafeAreaInsetsBottom;
+        Constraints.Bottom = 0;
         ButtonWidget Tab(string text, Action? open) => new()
         {
             Text = text,

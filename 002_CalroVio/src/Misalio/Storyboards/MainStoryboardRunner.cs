@@ -8,10 +8,14 @@ public class MainStoryboardRunner
 
     private static MainStoryboard2 _storyboard;
 
+    /// <summary>
+    /// A push payload (a launch from a notification tap) goes through RunFromPushNotification.
+    /// </summary>
     public static async void Run(
         TorlaToContainer services,
         Action<Page> setMainPage,
-        Func<Task> initAsync
+        Func<Task> initAsync,
+        IDictionary<string, string> pushPayload = null
         )
     {
         // A plain blue placeholder page is shown first, so something is on screen while the
@@ -40,21 +44,24 @@ public class MainStoryboardRunner
             services,
             setMainPage
             );
-        StartAsync(services);
+        StartAsync(services, pushPayload);
     }
 
-    private static async void StartAsync(TorlaToContainer services)
+    private static async void StartAsync(TorlaToContainer services, IDictionary<string, string> pushPayload)
     {
         try
         {
-            // The token is cancelled only after RunFromStart completes, which stops the background
+            // The token is cancelled only after the run completes, which stops the background
             // book loading.
             var cts = new CancellationTokenSource();
             //so it's always ready
             services.BookInfo.Start(cts.Token);
-            // If RunFromStart throws, the catch below only logs, and the token is neither
+            // If the run throws, the catch below only logs, and the token is neither
             // cancelled nor disposed.
-            await _storyboard.RunFromStart(CancellationToken.None);
+            if (pushPayload != null)
+                await _storyboard.RunFromPushNotification(pushPayload, CancellationToken.None);
+            else
+                await _storyboard.RunFromStart(CancellationToken.None);
             cts.Cancel();
             cts.Dispose();
         }
