@@ -118,7 +118,7 @@ public class Host
     {
         if (Root != null)
         {
-            var widget = Shown(Root).LastOrDefault(it => WidgetText(it)?.Contains(text, StringComparison.OrdinalIgnoreCase) == true);
+            var widget = Shown(Root).LastOrDefault(it => OnScreen(it) && WidgetText(it)?.Contains(text, StringComparison.OrdinalIgnoreCase) == true);
             if (widget == null)
                 return false;
             var (x, y) = widget.AbsolutePosition;
@@ -167,10 +167,18 @@ public class Host
         return true;
     }
 
+    /// <summary>
+    /// As on a phone: back closes the dialog, else the keyboard, else goes to the app.
+    /// </summary>
     public void Back()
     {
         if (Dialog.Showing.LastOrDefault() is { } dialog)
             dialog.Cancel();
+        else if (Android.Views.InputMethods.InputMethodManager.KeyboardShown)
+        {
+            ((Android.Views.InputMethods.InputMethodManager)_activity.GetSystemService(Context.InputMethodService)!).HideSoftInputFromWindow(null, Android.Views.InputMethods.HideSoftInputFlags.None);
+            View.FocusedView?.ClearFocus();
+        }
         else
             _activity.OnBackPressed();
     }
@@ -254,9 +262,9 @@ public class Host
         {
             foreach (var widget in Shown(Root))
             {
-                var (x, y) = widget.AbsolutePosition;
-                if (x >= ScreenWidth || y >= ScreenHeight || x + widget.Width <= 0 || y + widget.Height <= 0)
+                if (!OnScreen(widget))
                     continue;
+                var (x, y) = widget.AbsolutePosition;
                 var line = widget switch
                 {
                     Widgets.Ext.ButtonWidget button when !string.IsNullOrEmpty(button.Text) => $"button \"{button.Text}\"",
@@ -298,6 +306,12 @@ public class Host
         if (Android.Views.InputMethods.InputMethodManager.KeyboardShown)
             text.AppendLine("keyboard shown");
         return text.ToString();
+    }
+
+    private static bool OnScreen(AWidget widget)
+    {
+        var (x, y) = widget.AbsolutePosition;
+        return x < ScreenWidth && y < ScreenHeight && x + widget.Width > 0 && y + widget.Height > 0;
     }
 
     private static IEnumerable<AWidget> Shown(AWidget widget)

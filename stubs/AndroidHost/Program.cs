@@ -6,13 +6,17 @@
 using AndroidHost;
 using Misalio;
 
+// The app's own log lines go to standard error, so standard output has the screens alone.
+var screen = Console.Out;
+Console.SetOut(Console.Error);
+
 var apiHost = Environment.GetEnvironmentVariable("MISALIO_API_HOST") ?? "localhost:5443";
 MisalioApi.Host = apiHost;
 TrackCustomerIoPushNotificationController.TrackUrl = $"https://{apiHost}/api/v1/push/events";
 
 var host = new Host();
 host.Start(Environment.GetEnvironmentVariable("PUSH_PAYLOAD") is { } payload ? Pairs(payload.Split('&')) : null);
-Console.WriteLine(host.Screen() + "---");
+screen.WriteLine(host.Screen() + "---");
 
 while (Console.ReadLine() is { } line)
 {
@@ -38,7 +42,7 @@ while (Console.ReadLine() is { } line)
         _ => false
     };
     host.Settle();
-    Console.WriteLine((done ? "" : $"could not: {line}\n") + host.Screen() + "---");
+    screen.WriteLine((done ? "" : $"could not: {line}\n") + host.Screen() + "---");
 }
 
 static bool Run(Action action)

@@ -55,6 +55,8 @@ internal class PopupChooseOneWithScrollWidget : PopupWidget3Base
         frame.Padding = 10;
         frame.Constraints.Size = (300, 420);
         frame.Widgets = (_headerHost, _scroll);
+        // Shown when asked for.
+        Visible = false;
     }
 
     void OnClose()
