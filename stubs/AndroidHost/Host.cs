@@ -71,6 +71,21 @@ public class Host
         }
     }
 
+    /// <summary>
+    /// Waits, up to half a minute, until the screen shows the text.
+    /// </summary>
+    public bool Until(string text)
+    {
+        var end = DateTime.Now.AddSeconds(30);
+        while (!Screen(keepOpened: true).Contains(text, StringComparison.OrdinalIgnoreCase))
+        {
+            if (DateTime.Now > end)
+                return false;
+            Settle(100);
+        }
+        return true;
+    }
+
     private void LayOut()
     {
         var height = Android.Views.InputMethods.InputMethodManager.KeyboardShown ? ScreenHeight * 6 / 10 : ScreenHeight;
@@ -118,7 +133,10 @@ public class Host
     {
         if (Root != null)
         {
-            var widget = Shown(Root).LastOrDefault(it => OnScreen(it) && WidgetText(it)?.Contains(text, StringComparison.OrdinalIgnoreCase) == true);
+            // A widget that shows just the text comes before one that shows it among more.
+            var onScreen = Shown(Root).Where(OnScreen).ToList();
+            var widget = onScreen.LastOrDefault(it => string.Equals(WidgetText(it), text, StringComparison.OrdinalIgnoreCase))
+                         ?? onScreen.LastOrDefault(it => WidgetText(it)?.Contains(text, StringComparison.OrdinalIgnoreCase) == true);
             if (widget == null)
                 return false;
             var (x, y) = widget.AbsolutePosition;
@@ -153,6 +171,17 @@ public class Host
             return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// Empties the field that has the keyboard, as selecting all and deleting does.
+    /// </summary>
+    public bool Clear()
+    {
+        if (View.FocusedView is not EditText edit)
+            return false;
+        edit.Text = "";
+        return true;
     }
 
     /// <summary>
@@ -254,7 +283,7 @@ public class Host
     /// <summary>
     /// What the screen shows, a line a thing.
     /// </summary>
-    public string Screen()
+    public string Screen(bool keepOpened = false)
     {
         var text = new StringBuilder();
         text.AppendLine($"page: {CurrentPage?.GetType().Name}");
@@ -288,6 +317,8 @@ public class Host
                     Button button when button.IsVisible => $"button \"{button.Text}\"",
                     Label label when label.IsVisible && !string.IsNullOrEmpty(label.Text) => $"{(label.GestureRecognizers.Count > 0 ? "link" : "text")} \"{label.Text.Replace("\n", " ")}\"",
                     Misalio.Views.Loading loading when loading.IsVisible => "loading",
+                    RadioButton radio => $"radio \"{radio.Content}\"{(radio.IsChecked ? " checked" : "")}",
+                    CheckBox box => $"checkbox{(box.IsChecked ? " checked" : "")}",
                     _ => null
                 };
                 if (line != null)
@@ -302,7 +333,8 @@ public class Host
             text.AppendLine($"notification {index}: \"{shown.Notification.Title}\" \"{shown.Notification.Text}\"");
         foreach (var opened in Opened)
             text.AppendLine($"opened outside: {opened}");
-        Opened.Clear();
+        if (!keepOpened)
+            Opened.Clear();
         if (Android.Views.InputMethods.InputMethodManager.KeyboardShown)
             text.AppendLine("keyboard shown");
         return text.ToString();
@@ -328,6 +360,7 @@ public class Host
     private static string ElementText(Microsoft.Maui.Controls.View view) => view switch
     {
         Label label => label.Text,
+        RadioButton radio => radio.Content as string,
         Microsoft.Maui.Controls.Image image => Utils.ImageUtils.GetResource(image),
         _ => null
     };

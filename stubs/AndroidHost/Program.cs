@@ -1,5 +1,6 @@
 // Stand-in for the Android host (see Host.cs): reads a user's actions from standard input, one a
-// line, plays each and writes what the screen shows, ending with a line "---". Settings:
+// line, plays each and writes what the screen shows, ending with a line "---" ("until TEXT" waits
+// for the screen to show the text, as a user waits for a page). Settings:
 // MISALIO_API_HOST (the web service, host:port), ANDROID_DATA_DIR (the device's data folder),
 // CAMERA_PICTURE (what the camera sees), GOOGLE_ACCOUNT / FACEBOOK_ACCOUNT (sign-in), and
 // PUSH_PAYLOAD (key=value&... : the launch is a tap on a push notification with that data).
@@ -25,9 +26,11 @@ while (Console.ReadLine() is { } line)
     var done = words[0] switch
     {
         "" or "screen" => true,
+        "until" => host.Until(rest),
         "tap" when rest.Split(' ') is [var x, var y] && float.TryParse(x, out var fx) && float.TryParse(y, out var fy) => Run(() => host.Tap(fx, fy)),
         "tap" => host.TapText(rest),
         "type" => host.Type(rest),
+        "clear" => host.Clear(),
         "fill" when rest.Split(" = ", 2) is [var caption, var text] => host.Fill(caption, text),
         "back" => Run(host.Back),
         "allow" => host.AnswerPermission(true),

@@ -156,7 +156,7 @@ app.MapPost("/api/user/update", async (HttpRequest request) =>
         return Fail("Invalid token");
     if (Str(body, "email") is { Length: > 0 } email)
         user.Email = email;
-    (user.FirstName, user.LastName, user.Country) = (Str(body, "firstName") ?? "", Str(body, "lastName") ?? "", Str(body, "country") ?? "US");
+    (user.FirstName, user.LastName, user.Country) = (Str(body, "firstName") ?? "", Str(body, "lastName") ?? "", Str(body, "country") ?? "USA");
     (user.Address1, user.Address2, user.City, user.State) = (Str(body, "address1") ?? "", Str(body, "address2") ?? "", Str(body, "city") ?? "", Str(body, "state") ?? "");
     (user.Zip, user.Phone) = (Str(body, "zip") ?? "", Str(body, "phone") ?? "");
     return user.Incomplete ? Fail("Name, address and phone are required") : Ok(new { data = UserData(user) });

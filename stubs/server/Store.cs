@@ -24,7 +24,7 @@ public record StoreData(double MinOrderTotal, List<Book> Books, List<Promo> Prom
 public class User
 {
     public string UserId = "", Token = "", Email = "", Password = "";
-    public string FirstName = "", LastName = "", Country = "US", Address1 = "", Address2 = "", City = "", State = "", Zip = "", Phone = "";
+    public string FirstName = "", LastName = "", Country = "USA", Address1 = "", Address2 = "", City = "", State = "", Zip = "", Phone = "";
     public string PaypalEmail = "";
     public bool PaypalEmailConfirmed;
     public readonly Dictionary<string, string> SocialIds = new();

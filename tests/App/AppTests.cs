@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading.Tasks;
 using CalroVio.Tests.Android;
 using CalroVio.Tests.Helpers;
 using Xunit;
@@ -30,6 +32,8 @@ public class AppTests(ServerFixture server)
     private static void AddByIsbn(HostSession app, string isbn)
     {
         app.Do("tap Enter Manually");
+        // The field keeps the number typed before until it is cleared.
+        app.Do("clear");
         app.Do("type " + isbn);
         app.Do("back");
     }
@@ -97,5 +101,91 @@ public class AppTests(ServerFixture server)
         app.Do("fill REPEAT PASSWORD = secret1");
 
         Assert.Contains("page: CheckoutStep1Page", app.Do("tap Register"));
+    }
+
+    private static string NewEmail() => $"user{Guid.NewGuid():N}@example.com";
+
+    [Fact]
+    public async Task SignInByEmailEndsInCheckoutStep1()
+    {
+        var email = NewEmail();
+        await global::Misalio.MisalioApi.Register(email, "secret1", null);
+        using var app = Start();
+        ToSignIn(app);
+
+        app.Do("fill EMAIL ADDRESS = " + email);
+        app.Do("fill PASSWORD = secret1");
+
+        Assert.Contains("page: CheckoutStep1Page", app.Do("tap Sign In"));
+    }
+
+    [Fact]
+    public void GoogleSignInEndsInCheckoutStep1WithTheAccountsName()
+    {
+        using var app = Start(settings: new() { ["GOOGLE_ACCOUNT"] = $"g-{Guid.NewGuid():N},{NewEmail()},Gail,Green" });
+        ToSignIn(app);
+
+        var step1 = app.Do("tap icon_google");
+        Assert.Contains("page: CheckoutStep1Page", step1);
+        Assert.Contains("field \"NAME\" = \"Gail\"", step1);
+    }
+
+    [Fact]
+    public void FacebookSignInEndsInCheckoutStep1WithTheAccountsName()
+    {
+        using var app = Start(settings: new() { ["FACEBOOK_ACCOUNT"] = $"fb-{Guid.NewGuid():N},{NewEmail()},Fay,Fox" });
+        ToSignIn(app);
+
+        var step1 = app.Do("tap icon_facebook");
+        Assert.Contains("page: CheckoutStep1Page", step1);
+        Assert.Contains("field \"NAME\" = \"Fay\"", step1);
+    }
+
+    [Fact]
+    public void CheckoutStepsSubmitTheOrderThatMyOrdersLists()
+    {
+        using var app = Start();
+        ToSignIn(app);
+        app.Do("tap Register");
+        var email = NewEmail();
+        app.Do("fill EMAIL ADDRESS = " + email);
+        app.Do("fill REPEAT YOUR EMAIL ADDRESS = " + email);
+        app.Do("fill PASSWORD = secret1");
+        app.Do("fill REPEAT PASSWORD = secret1");
+        app.Do("tap Register");
+
+        app.Do("fill NAME = Ann");
+        app.Do("fill LAST NAME = Lee");
+        app.Do("fill PHONE = 5550100");
+        Assert.Contains("Step 2. Address", app.Do("tap Next"));
+        app.Do("tap Street num");
+        app.Do("type 100 Main");
+        app.Do("until Springfield, IL");
+        app.Do("tap Springfield, IL");
+        app.Do("tap e.g. 10001");
+        app.Do("type 62701");
+        app.Do("back");
+        Assert.Contains("page: CheckoutStep3Page", app.Do("tap Next"));
+
+        app.Do("tap I agree with the");
+        var thanks = app.Do("tap Sell books");
+        Assert.Contains("Thank you!", thanks);
+        Assert.Matches("Order #[0-9]+ confirmed", thanks);
+
+        app.Do("back");
+        app.Do("tap Account");
+        var orders = app.Do("tap My buyback orders");
+        Assert.Contains("Approved for shipping", orders);
+        Assert.Contains("$15.50", orders);
+    }
+
+    [Fact]
+    public void PushLaunchWithAPromoKeepsItsCode()
+    {
+        var data = HostSession.NewDataFolder();
+        using (var app = Start(data, new() { ["PUSH_PAYLOAD"] = "push_notification_action=apply_promo&promo_code=BOOKS5&promo_title=Bonus&promo_body=Five%20dollars" }))
+            Assert.Contains("page:", app.Screen);
+
+        Assert.Contains("\"Cfg.SharedBonusCode\":\"BOOKS5\"", File.ReadAllText(Path.Combine(data, "shared_prefs", "app_storage.json")));
     }
 }

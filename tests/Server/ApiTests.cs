@@ -51,7 +51,7 @@ public class ApiTests(ServerFixture server)
         Assert.True(session.User.incomplete);
         Assert.Equal(email, session.Email);
 
-        await MisalioApi.UserUpdate(session, email, "Ann", "Lee", "US", "100 Main Street", null, "Springfield", "IL", "62701", "5550100");
+        await MisalioApi.UserUpdate(session, email, "Ann", "Lee", "USA", "100 Main Street", null, "Springfield", "IL", "62701", "5550100");
         var user = await MisalioApi.ValidateUser(session);
         Assert.False(user.incomplete);
         Assert.Equal(("Ann", "62701"), (user.data.firstName, user.data.zip));
@@ -129,9 +129,9 @@ public class ApiTests(ServerFixture server)
     {
         var session = await RegisterAndSignInAsync(NewEmail());
 
-        var found = await MisalioApi.GetAddressAutocompleteAsync(session, "main", "US");
+        var found = await MisalioApi.GetAddressAutocompleteAsync(session, "main", "USA");
 
-        Assert.Equal(("100 Main Street", "Springfield", "IL"), (found.Single().description, found.Single().city, found.Single().state));
-        Assert.Empty(await MisalioApi.GetAddressAutocompleteAsync(session, "main", "CA"));
+        Assert.Equal(("100 Main Street, Springfield, IL, USA", "Springfield", "IL"), (found.Single().description, found.Single().city, found.Single().state));
+        Assert.Empty(await MisalioApi.GetAddressAutocompleteAsync(session, "main", "CAN"));
     }
 }

@@ -104,7 +104,7 @@ public class RendererTests(AndroidFixture device)
         while (DateTime.Now < end)
             Looper.MainLooper.RunPending();
 
-        Assert.Equal(web.Links[0], "https://localhost:1/api/user/token/retrieve?user=1&token=t");
+        Assert.Equal("https://localhost:1/api/user/token/retrieve?user=1&token=t", web.Links[0]);
         Assert.DoesNotContain("token/retrieve", browser.CurrentUrlValue.Value ?? "");
     }
 }
