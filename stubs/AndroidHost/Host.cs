@@ -54,20 +54,18 @@ public class Host
     /// </summary>
     public void Settle(int idleMilliseconds = 400)
     {
-        var end = DateTime.Now.AddSeconds(15);
-        var idle = 0;
-        while (idle < idleMilliseconds && DateTime.Now < end)
+        // Measured on the monotonic clock, which letting time pass leaves alone.
+        var total = System.Diagnostics.Stopwatch.StartNew();
+        var idle = System.Diagnostics.Stopwatch.StartNew();
+        while (idle.ElapsedMilliseconds < idleMilliseconds && total.Elapsed < TimeSpan.FromSeconds(15))
         {
             var ran = Looper.MainLooper.RunPending();
             LayOut();
             RouteStartedActivities();
             if (ran > 0)
-                idle = 0;
+                idle.Restart();
             else
-            {
                 Thread.Sleep(20);
-                idle += 20;
-            }
         }
     }
 
@@ -76,10 +74,10 @@ public class Host
     /// </summary>
     public bool Until(string text)
     {
-        var end = DateTime.Now.AddSeconds(30);
+        var waited = System.Diagnostics.Stopwatch.StartNew();
         while (!Screen(keepOpened: true).Contains(text, StringComparison.OrdinalIgnoreCase))
         {
-            if (DateTime.Now > end)
+            if (waited.Elapsed > TimeSpan.FromSeconds(30))
                 return false;
             Settle(100);
         }
@@ -255,14 +253,19 @@ public class Host
         return true;
     }
 
+    private TimeSpan _passed;
+
     /// <summary>
-    /// Lets time pass on the device: alarms that come due go off.
+    /// Lets time pass on the device, and alarms that come due go off. Run under libfaketime with
+    /// FAKETIME_TIMESTAMP_FILE, the whole process's clock moves on; else the device's clock does.
     /// </summary>
     public void LetTimePass(TimeSpan time)
     {
-        SystemClock.LetPass(time);
+        _passed += time;
         if (Environment.GetEnvironmentVariable("FAKETIME_TIMESTAMP_FILE") is { } file)
-            File.WriteAllText(file, $"+{(long)SystemClock.Passed.TotalSeconds}s\n");
+            File.WriteAllText(file, $"+{(long)_passed.TotalSeconds}s\n");
+        else
+            SystemClock.LetPass(time);
         AlarmManager.FireDue();
     }
 

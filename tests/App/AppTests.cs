@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using CalroVio.Tests.Android;
 using CalroVio.Tests.Helpers;
@@ -187,5 +188,35 @@ public class AppTests(ServerFixture server)
             Assert.Contains("page:", app.Screen);
 
         Assert.Contains("\"Cfg.SharedBonusCode\":\"BOOKS5\"", File.ReadAllText(Path.Combine(data, "shared_prefs", "app_storage.json")));
+    }
+
+    /// <summary>
+    /// The host runs under libfaketime, so letting time pass moves the app's own clock too.
+    /// </summary>
+    private static Dictionary<string, string> FakeTime()
+    {
+        var clock = Path.GetTempFileName();
+        File.WriteAllText(clock, "+0s\n");
+        var library = Directory.GetDirectories("/usr/lib", "*-linux-gnu")
+            .Select(it => Path.Combine(it, "faketime", "libfaketimeMT.so.1")).First(File.Exists);
+        return new()
+        {
+            ["LD_PRELOAD"] = library,
+            ["FAKETIME_TIMESTAMP_FILE"] = clock,
+            ["FAKETIME_NO_CACHE"] = "1",
+            ["FAKETIME_DONT_FAKE_MONOTONIC"] = "1"
+        };
+    }
+
+    [Fact]
+    public void AbandonedCartReminderIsShownADayLater()
+    {
+        using var app = Start(settings: FakeTime());
+        ToHome(app);
+        AddByIsbn(app, "9780306406157");
+
+        Assert.DoesNotContain("notification", app.Do("wait 3600"));
+        var later = app.Do("wait 118800");
+        Assert.Contains("notification 0: \"Turn books into cash!\"", later);
     }
 }

@@ -52,12 +52,21 @@ public sealed class HostSession : IDisposable
         return Screen = ReadScreen();
     }
 
+    /// <summary>
+    /// What the host wrote up to its "---", waiting two minutes at most.
+    /// </summary>
     private string ReadScreen()
     {
-        var screen = new StringBuilder();
-        while (_host.StandardOutput.ReadLine() is { } line && line != "---")
-            screen.AppendLine(line);
-        return screen.ToString();
+        var read = System.Threading.Tasks.Task.Run(() =>
+        {
+            var screen = new StringBuilder();
+            while (_host.StandardOutput.ReadLine() is { } line && line != "---")
+                screen.AppendLine(line);
+            return screen.ToString();
+        });
+        if (!read.Wait(TimeSpan.FromMinutes(2)))
+            throw new TimeoutException("the host wrote no screen");
+        return read.Result;
     }
 
     public void Dispose()
