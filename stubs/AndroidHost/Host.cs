@@ -302,7 +302,7 @@ public class Host
                     Widgets.Ext.ButtonWidget button when !string.IsNullOrEmpty(button.Text) => $"button \"{button.Text}\"",
                     Widgets.Core.TextWidget label when !string.IsNullOrEmpty(label.Text) && widget.Parent is not Widgets.Ext.ButtonWidget => $"text \"{label.Text.Replace("\n", " ")}\"",
                     TextInputWidget input => $"input \"{input.Hint}\" = \"{input.Text}\"{(input.Focused ? " focused" : "")}",
-                    Widgets.Browser.BrowserWidget browser => $"web {browser.CurrentUrlValue.Value} links: {string.Join(" ", WebView?.Links ?? Array.Empty<string>())}",
+                    Widgets.Browser.BrowserWidget browser => $"web {browser.CurrentUrlValue.Value} \"{PageText(WebView?.Html)}\" links: {string.Join(" ", WebView?.Links ?? Array.Empty<string>())}",
                     Widgets.Camera.CameraScannerWidget => "camera",
                     _ => null
                 };
@@ -342,6 +342,12 @@ public class Host
             text.AppendLine("keyboard shown");
         return text.ToString();
     }
+
+    /// <summary>
+    /// The words a web page shows, without its markup.
+    /// </summary>
+    private static string PageText(string html)
+        => html == null ? "" : System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html, "<[^>]*>", " "), "\\s+", " ").Trim();
 
     private static bool OnScreen(AWidget widget)
     {
