@@ -1,6 +1,3 @@
-using System;
-using System.Collections.Generic;
-using System.Linq;
 using Widgets.Core;
 using Widgets.Ext;
 using Xunit;
