@@ -74,9 +74,22 @@ namespace Android.OS
 
     public class Handler(Looper looper) : Java.Lang.Object
     {
+        /// <summary>
+        /// As a Java callback does, an exception the action throws goes to
+        /// AndroidEnvironment's handlers, and ends the process only when none handles it.
+        /// </summary>
         public bool Post(Action action)
         {
-            looper.Post(action);
+            looper.Post(() =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e) when (Android.Runtime.AndroidEnvironment.Raise(e))
+                {
+                }
+            });
             return true;
         }
     }

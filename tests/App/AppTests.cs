@@ -45,6 +45,11 @@ public class AppTests(ServerFixture server)
     private static void ToSignIn(HostSession app)
     {
         ToHome(app);
+        CheckOutTwoBooks(app);
+    }
+
+    private static void CheckOutTwoBooks(HostSession app)
+    {
         AddByIsbn(app, "9780306406157");
         AddByIsbn(app, "9780131103627");
         app.Do("tap Cart");
@@ -142,11 +147,11 @@ public class AppTests(ServerFixture server)
         Assert.Contains("field \"NAME\" = \"Fay\"", step1);
     }
 
-    [Fact]
-    public void CheckoutStepsSubmitTheOrderThatMyOrdersLists()
+    /// <summary>
+    /// From the sign-in page: a new account, then checkout steps 1 and 2.
+    /// </summary>
+    private static void RegisterToStep3(HostSession app)
     {
-        using var app = Start();
-        ToSignIn(app);
         app.Do("tap Register");
         var email = NewEmail();
         app.Do("fill EMAIL ADDRESS = " + email);
@@ -167,6 +172,14 @@ public class AppTests(ServerFixture server)
         app.Do("type 62701");
         app.Do("back");
         Assert.Contains("page: CheckoutStep3Page", app.Do("tap Next"));
+    }
+
+    [Fact]
+    public void CheckoutStepsSubmitTheOrderThatMyOrdersLists()
+    {
+        using var app = Start();
+        ToSignIn(app);
+        RegisterToStep3(app);
 
         app.Do("tap I agree with the");
         var thanks = app.Do("tap Sell books");
@@ -188,6 +201,19 @@ public class AppTests(ServerFixture server)
             Assert.Contains("page:", app.Screen);
 
         Assert.Contains("\"Cfg.SharedBonusCode\":\"BOOKS5\"", File.ReadAllText(Path.Combine(data, "shared_prefs", "app_storage.json")));
+    }
+
+    [Fact]
+    public void PushTappedWhileTheAppRunsKeepsItsPromoForCheckout()
+    {
+        using var app = Start();
+        ToHome(app);
+        app.Do("push push_notification_action=apply_promo&promo_code=BOOKS5&CIO-Delivery-ID=d1&CIO-Delivery-Token=t1");
+        app.Do("notification 0");
+        CheckOutTwoBooks(app);
+        RegisterToStep3(app);
+
+        Assert.Contains("field \"BONUS CODE\" = \"BOOKS5\"", app.Screen);
     }
 
     /// <summary>

@@ -57,6 +57,16 @@ public static class AppServices
     }
 
     /// <summary>
+    /// A notification tapped while the app runs (a new intent, or the activity created again):
+    /// the flow runs from it, as a launch does. An intent without a payload changes nothing.
+    /// </summary>
+    public static void RunFromPushNotification(Android.Content.Intent intent)
+    {
+        if (PushPayload(intent) is { } payload)
+            MainStoryboardRunner.RunFromPushNotification(Container, payload);
+    }
+
+    /// <summary>
     /// The payload of a push message whose notification the user tapped to open the app, or null.
     /// </summary>
     public static IDictionary<string, string> PushPayload(Android.Content.Intent intent)

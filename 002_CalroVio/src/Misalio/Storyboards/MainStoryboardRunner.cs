@@ -47,6 +47,12 @@ public class MainStoryboardRunner
         StartAsync(services, pushPayload);
     }
 
+    /// <summary>
+    /// A notification tapped while the app runs: its run replaces the one in progress.
+    /// </summary>
+    public static void RunFromPushNotification(TorlaToContainer services, IDictionary<string, string> pushPayload)
+        => StartAsync(services, pushPayload);
+
     private static async void StartAsync(TorlaToContainer services, IDictionary<string, string> pushPayload)
     {
         try

@@ -35,8 +35,12 @@ public class MainActivity : Activity
         app.PageChanged += ShowPage;
         if (AppServices.Container == null)
             AppServices.Start(_lifecycle, app, AppServices.PushPayload(Intent));
-        else if (app.CurrentPage != null)
-            ShowPage(app.CurrentPage);
+        else
+        {
+            if (app.CurrentPage != null)
+                ShowPage(app.CurrentPage);
+            AppServices.RunFromPushNotification(Intent);
+        }
     }
 
     private void ShowPage(Page page)
@@ -64,6 +68,7 @@ public class MainActivity : Activity
         base.OnNewIntent(intent);
         Intent = intent;
         _lifecycle.OnNewIntent(this, intent);
+        AppServices.RunFromPushNotification(intent);
     }
 
     public override void OnActivityResult(int requestCode, Result resultCode, Intent data)
