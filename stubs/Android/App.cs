@@ -156,13 +156,18 @@ namespace Android.App
         public override void Dismiss() => Showing.Remove(this);
 
         /// <summary>
-        /// What a tap on a button does: its listener runs and the dialog goes.
+        /// What a tap on the button that shows the text does: its listener runs and the dialog
+        /// goes. A button the dialog lacks can't be tapped: false, and the dialog stays.
         /// </summary>
-        public void Press(bool positive)
+        public bool Press(string text)
         {
-            var button = positive ? _builder.Positive : _builder.Negative;
+            var positive = string.Equals(PositiveButton, text, StringComparison.OrdinalIgnoreCase);
+            var button = positive ? _builder.Positive : string.Equals(NegativeButton, text, StringComparison.OrdinalIgnoreCase) ? _builder.Negative : null;
+            if (button == null)
+                return false;
             Dismiss();
-            button?.Handler(this, new DialogClickEventArgs(positive ? -1 : -2));
+            button.Value.Handler(this, new DialogClickEventArgs(positive ? -1 : -2));
+            return true;
         }
 
         /// <summary>

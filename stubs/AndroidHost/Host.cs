@@ -9,6 +9,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Microsoft.Maui.Controls;
+using Microsoft.Maui.Devices;
 using Microsoft.Maui.Dispatching;
 using Misalio;
 using Services;
@@ -37,6 +38,7 @@ public class Host
         SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext());
         DispatcherProvider.SetCurrent(new LooperDispatcherProvider());
 
+        typeof(DeviceInfo).GetMethod("SetCurrent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)!.Invoke(null, new object[] { new AndroidDeviceInfo() });
         new MainApplication(IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer).OnCreate();
         var launch = new Intent(Intent.ActionMain);
         if (pushPayload != null)
@@ -49,23 +51,32 @@ public class Host
     }
 
     /// <summary>
-    /// Runs the main thread until it has had nothing to do for a while, laying the screen out as
-    /// it goes, as Android does between frames.
+    /// Runs the main thread until it has had nothing to do for a while, or what keeps it busy
+    /// (a poll) has not changed the screen for two seconds, laying the screen out as it goes, as
+    /// Android does between frames.
     /// </summary>
     public void Settle(int idleMilliseconds = 400)
     {
         // Measured on the monotonic clock, which letting time pass leaves alone.
         var total = System.Diagnostics.Stopwatch.StartNew();
         var idle = System.Diagnostics.Stopwatch.StartNew();
-        while (idle.ElapsedMilliseconds < idleMilliseconds && total.Elapsed < TimeSpan.FromSeconds(15))
+        var unchanged = System.Diagnostics.Stopwatch.StartNew();
+        var shown = Screen(keepOpened: true);
+        while (idle.ElapsedMilliseconds < idleMilliseconds && unchanged.Elapsed < TimeSpan.FromSeconds(2) && total.Elapsed < TimeSpan.FromSeconds(15))
         {
             var ran = Looper.MainLooper.RunPending();
             LayOut();
             RouteStartedActivities();
-            if (ran > 0)
-                idle.Restart();
-            else
+            if (ran == 0)
+            {
                 Thread.Sleep(20);
+                continue;
+            }
+            idle.Restart();
+            var now = Screen(keepOpened: true);
+            if (now != shown)
+                unchanged.Restart();
+            shown = now;
         }
     }
 
@@ -93,8 +104,9 @@ public class Host
     public readonly List<string> Opened = new();
 
     /// <summary>
-    /// Intents for the app's own activity reach it as a new intent; others (browser, settings)
-    /// are noted as opened outside the app.
+    /// Intents for the app's own activity reach it as a new intent, bringing it back when the
+    /// user has left it; others (browser, settings) are noted as opened outside the app, which
+    /// the user leaves for them.
     /// </summary>
     private void RouteStartedActivities()
     {
@@ -102,11 +114,60 @@ public class Host
         {
             Activity.Started.Remove(intent);
             if (intent.Action == Intent.ActionMain)
+            {
                 _activity.OnNewIntent(intent);
+                Return();
+            }
             else
+            {
                 Opened.Add($"{intent.Action} {intent.Data}");
+                Leave();
+            }
         }
     }
+
+    private bool _left;
+
+    /// <summary>
+    /// The user leaves the app, as with the home button: the activity pauses and stops.
+    /// </summary>
+    public bool Leave()
+    {
+        if (_left)
+            return false;
+        _left = true;
+        _activity.OnPause();
+        _activity.OnStop();
+        return true;
+    }
+
+    /// <summary>
+    /// The user comes back to the app: the activity starts and resumes.
+    /// </summary>
+    public bool Return()
+    {
+        if (!_left)
+            return false;
+        _left = false;
+        _activity.OnStart();
+        _activity.OnResume();
+        return true;
+    }
+
+    /// <summary>
+    /// The user turns the permission on in the app's settings page.
+    /// </summary>
+    public bool Grant(string permission)
+    {
+        Android.Content.Permissions.Answer(permission.Contains('.') ? permission : "android.permission." + permission.ToUpperInvariant(), true);
+        return true;
+    }
+
+    /// <summary>
+    /// A dialog is modal, and an app the user has left takes nothing: taps and typing reach
+    /// nothing beneath.
+    /// </summary>
+    private bool Covered => _left || Dialog.Showing.Count > 0;
 
     private Page CurrentPage => (Microsoft.Maui.Controls.Application.Current as App)?.CurrentPage;
 
@@ -116,11 +177,24 @@ public class Host
 
     private View RootView => (_activity.ContentView as ViewGroup)?.GetChildAt(0);
 
-    public void Tap(float x, float y)
+    public bool Tap(float x, float y) => Drag(x, y, x, y, 0);
+
+    /// <summary>
+    /// A finger down, moving in steps to the end, then up: the touch path a tap takes.
+    /// </summary>
+    public bool Drag(float x1, float y1, float x2, float y2, int steps = 10)
     {
-        RootView?.OnTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+        if (Covered)
+            return false;
+        RootView?.OnTouchEvent(new MotionEvent(MotionEventActions.Down, x1, y1));
         Settle(50);
-        RootView?.OnTouchEvent(new MotionEvent(MotionEventActions.Up, x, y));
+        for (var step = 1; step <= steps; step++)
+        {
+            RootView?.OnTouchEvent(new MotionEvent(MotionEventActions.Move, x1 + (x2 - x1) * step / steps, y1 + (y2 - y1) * step / steps));
+            Settle(20);
+        }
+        RootView?.OnTouchEvent(new MotionEvent(MotionEventActions.Up, x2, y2));
+        return true;
     }
 
     /// <summary>
@@ -129,10 +203,12 @@ public class Host
     /// </summary>
     public bool TapText(string text)
     {
+        if (Covered)
+            return false;
         if (Root != null)
         {
             // A widget that shows just the text comes before one that shows it among more.
-            var onScreen = Shown(Root).Where(OnScreen).ToList();
+            var onScreen = Shown(Root).ToList();
             var widget = onScreen.LastOrDefault(it => string.Equals(WidgetText(it), text, StringComparison.OrdinalIgnoreCase))
                          ?? onScreen.LastOrDefault(it => WidgetText(it)?.Contains(text, StringComparison.OrdinalIgnoreCase) == true);
             if (widget == null)
@@ -163,7 +239,7 @@ public class Host
     /// </summary>
     public bool Type(string text)
     {
-        if (View.FocusedView is EditText edit)
+        if (!Covered && View.FocusedView is EditText edit)
         {
             edit.Text = (edit.Text ?? "") + text;
             return true;
@@ -176,7 +252,7 @@ public class Host
     /// </summary>
     public bool Clear()
     {
-        if (View.FocusedView is not EditText edit)
+        if (Covered || View.FocusedView is not EditText edit)
             return false;
         edit.Text = "";
         return true;
@@ -188,7 +264,7 @@ public class Host
     public bool Fill(string caption, string text)
     {
         var box = Elements(CurrentPage).OfType<Misalio.Views.TextBox>().FirstOrDefault(it => string.Equals(it.Label, caption, StringComparison.OrdinalIgnoreCase) || string.Equals(it.Placeholder, caption, StringComparison.OrdinalIgnoreCase));
-        if (box == null)
+        if (box == null || Covered)
             return false;
         box.Entry.Text = text;
         return true;
@@ -222,13 +298,7 @@ public class Host
         return true;
     }
 
-    public bool PressDialog(bool positive)
-    {
-        if (Dialog.Showing.LastOrDefault() is not { } dialog)
-            return false;
-        dialog.Press(positive);
-        return true;
-    }
+    public bool PressDialog(string text) => !_left && Dialog.Showing.LastOrDefault() is { } dialog && dialog.Press(text);
 
     private Android.Webkit.WebView WebView => _activity.ContentView?.Descendants().OfType<Android.Webkit.WebView>().FirstOrDefault();
 
@@ -238,7 +308,7 @@ public class Host
     public bool FollowLink(string text)
     {
         var link = WebView?.Links.FirstOrDefault(it => it.Contains(text, StringComparison.OrdinalIgnoreCase));
-        if (link == null)
+        if (link == null || Covered)
             return false;
         WebView.FollowLink(link);
         return true;
@@ -294,8 +364,6 @@ public class Host
         {
             foreach (var widget in Shown(Root))
             {
-                if (!OnScreen(widget))
-                    continue;
                 var (x, y) = widget.AbsolutePosition;
                 var line = widget switch
                 {
@@ -340,6 +408,8 @@ public class Host
             Opened.Clear();
         if (Android.Views.InputMethods.InputMethodManager.KeyboardShown)
             text.AppendLine("keyboard shown");
+        if (_left)
+            text.AppendLine("the app is in the background");
         return text.ToString();
     }
 
@@ -349,14 +419,22 @@ public class Host
     private static string PageText(string html)
         => html == null ? "" : System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html, "<[^>]*>", " "), "\\s+", " ").Trim();
 
-    private static bool OnScreen(AWidget widget)
-    {
-        var (x, y) = widget.AbsolutePosition;
-        return x < ScreenWidth && y < ScreenHeight && x + widget.Width > 0 && y + widget.Height > 0;
-    }
+    /// <summary>
+    /// The widgets the screen shows: visible ones, at least in part inside the screen and the
+    /// lists (scroll, pager) they sit in.
+    /// </summary>
+    private static IEnumerable<AWidget> Shown(AWidget widget) => Shown(widget, (0, 0, ScreenWidth, ScreenHeight));
 
-    private static IEnumerable<AWidget> Shown(AWidget widget)
-        => widget.Visible ? new[] { widget }.Concat(widget.InnerWidgets.SelectMany(Shown)) : Enumerable.Empty<AWidget>();
+    private static IEnumerable<AWidget> Shown(AWidget widget, (float Left, float Top, float Right, float Bottom) clip)
+    {
+        if (!widget.Visible)
+            return Enumerable.Empty<AWidget>();
+        var (x, y) = widget.AbsolutePosition;
+        var inside = x < clip.Right && y < clip.Bottom && x + widget.Width > clip.Left && y + widget.Height > clip.Top;
+        if (widget is ScrollWidget or PagerWidget)
+            clip = (Math.Max(clip.Left, x), Math.Max(clip.Top, y), Math.Min(clip.Right, x + widget.Width), Math.Min(clip.Bottom, y + widget.Height));
+        return (inside ? new[] { widget } : Enumerable.Empty<AWidget>()).Concat(widget.InnerWidgets.SelectMany(it => Shown(it, clip)));
+    }
 
     private static string WidgetText(AWidget widget) => widget switch
     {
@@ -384,4 +462,19 @@ public class Host
         foreach (var descendant in Elements(child))
             yield return descendant;
     }
+}
+
+/// <summary>
+/// What MAUI reads of the device, as on an Android phone.
+/// </summary>
+internal class AndroidDeviceInfo : IDeviceInfo
+{
+    public string Model => "Host";
+    public string Manufacturer => "Stand-in";
+    public string Name => "Host";
+    public string VersionString => "14";
+    public Version Version => new(14, 0);
+    public DevicePlatform Platform => DevicePlatform.Android;
+    public DeviceIdiom Idiom => DeviceIdiom.Phone;
+    public DeviceType DeviceType => DeviceType.Virtual;
 }

@@ -27,18 +27,22 @@ while (Console.ReadLine() is { } line)
     {
         "" or "screen" => true,
         "until" => host.Until(rest),
-        "tap" when rest.Split(' ') is [var x, var y] && float.TryParse(x, out var fx) && float.TryParse(y, out var fy) => Run(() => host.Tap(fx, fy)),
+        "tap" when Numbers(rest) is [var x, var y] => host.Tap(x, y),
+        "drag" when Numbers(rest) is [var x1, var y1, var x2, var y2] => host.Drag(x1, y1, x2, y2),
         "tap" => host.TapText(rest),
         "type" => host.Type(rest),
         "clear" => host.Clear(),
-        "fill" when rest.Split(" = ", 2) is [var caption, var text] => host.Fill(caption, text),
+        "fill" when rest.Split(" =", 2) is [var caption, var text] => host.Fill(caption, text.TrimStart()),
         "back" => Run(host.Back),
         "allow" => host.AnswerPermission(true),
         "deny" => host.AnswerPermission(false),
-        "dialog" => host.PressDialog(rest is "yes" or "ok" or "positive"),
+        "dialog" => host.PressDialog(rest),
         "link" => host.FollowLink(rest),
-        "notification" => host.TapNotification(int.Parse(rest)),
-        "wait" => Run(() => host.LetTimePass(TimeSpan.FromSeconds(double.Parse(rest)))),
+        "notification" when int.TryParse(rest, out var index) && index >= 0 => host.TapNotification(index),
+        "wait" when double.TryParse(rest, out var seconds) => Run(() => host.LetTimePass(TimeSpan.FromSeconds(seconds))),
+        "leave" => host.Leave(),
+        "return" => host.Return(),
+        "grant" => host.Grant(rest),
         "camera" => Run(() => host.ShowToCamera(rest)),
         "push" => Run(() => host.Push("Message", "", Pairs(rest.Split('&')))),
         "png" => Run(() => host.SavePng(rest)),
@@ -53,6 +57,9 @@ static bool Run(Action action)
     action();
     return true;
 }
+
+static float[] Numbers(string text)
+    => text.Split(' ').Select(it => float.TryParse(it, out var number) ? number : float.NaN).ToArray() is var numbers && !numbers.Any(float.IsNaN) ? numbers : null;
 
 static Dictionary<string, string> Pairs(IEnumerable<string> items)
     => items.Select(it => it.Split('=', 2)).Where(it => it.Length == 2).ToDictionary(it => it[0], it => Uri.UnescapeDataString(it[1]));

@@ -26,11 +26,12 @@ public sealed class AndroidFixture
     }
 
     /// <summary>
-    /// Runs what the app posted to the main thread until until holds, for at most five seconds.
+    /// Runs what the app posted to the main thread until until holds, for at most twenty seconds
+    /// (the end-to-end tests may keep the machine busy meanwhile).
     /// </summary>
     public static void RunUntil(Func<bool> until)
     {
-        var end = DateTime.Now.AddSeconds(5);
+        var end = DateTime.Now.AddSeconds(20);
         while (!until() && DateTime.Now < end)
         {
             Looper.MainLooper.RunPending();

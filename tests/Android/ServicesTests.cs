@@ -67,7 +67,7 @@ public class ServicesTests(AndroidFixture device)
 
         var dialog = Assert.Single(Dialog.Showing);
         Assert.Equal(("Remove book", "Yes", "No"), (dialog.Title, dialog.PositiveButton, dialog.NegativeButton));
-        dialog.Press(positive: true);
+        dialog.Press("Yes");
         Assert.True(await answer);
         Assert.Empty(Dialog.Showing);
     }
