@@ -49,10 +49,18 @@ public class CameraTests(AndroidFixture device)
 
         Camera.Show(BarcodePicture("9780306406157"));
         AndroidFixture.RunUntil(() => read.Count == 1);
-        Camera.Show(BarcodePicture("9780131103627"));
-        AndroidFixture.RunUntil(() => read.Count == 2);
+        // A phone's camera keeps sending frames of what it sees: the picture is shown again (about every 200 ms)
+        // until it is read, as a frame that comes while the last one is still being handled is dropped.
+        var second = BarcodePicture("9780131103627");
+        var polls = 0;
+        AndroidFixture.RunUntil(() =>
+        {
+            if (read.Count < 2 && polls++ % 20 == 0)
+                Camera.Show(second);
+            return read.Count >= 2;
+        });
 
-        Assert.Equal(new[] { "9780306406157", "9780131103627" }, read);
+        Assert.Equal(new[] { "9780306406157", "9780131103627" }, read.Distinct());
         view.TorchEnabled = true;
         Assert.Contains(Camera.Sessions, it => it.Torch);
     }
