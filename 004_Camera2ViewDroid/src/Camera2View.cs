@@ -194,6 +194,8 @@ public class Camera2View : FrameLayout, TextureView.ISurfaceTextureListener
 				currentCamera.SetTorch(TorchEnabled);
 			} catch (Exception ex) {
 				Console.WriteLine($"### SetRepeatingRequest | {ex}");
+				// Cleared so that a later Update tries the session again.
+				currentCamera.SessionCreatingInProgress = false;
 			}
 		}
 	}

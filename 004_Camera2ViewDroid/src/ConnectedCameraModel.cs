@@ -67,10 +67,10 @@ internal sealed class ConnectedCameraModel {
 			await Task.Delay(300);
 		}
 
-		// The same first id as CameraInfo, so the sizes used elsewhere match this device.
-		var cameraId = _cameraManager.GetCameraIdList()[0];
-
 		try {
+			// The same first id as CameraInfo, so the sizes used elsewhere match this device.
+			var cameraId = _cameraManager.GetCameraIdList()[0];
+
 			_cameraManager.OpenCamera(cameraId, new CameraDeviceStateCallback(
 				onOpened: openedDevice => {
 					if(_cameraDevice!=null) { Console.WriteLine("### Unexpected"); }
@@ -95,6 +95,8 @@ internal sealed class ConnectedCameraModel {
 				onError: (failedDevice, error) => {
 					_closedBySystem = true;
 					Error = $"{error}";
+					// The failed device must still be closed, or the camera stays held.
+					failedDevice?.Close();
 					Changed?.Invoke();
 				}
 			), null);

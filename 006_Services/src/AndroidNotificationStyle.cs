@@ -75,7 +75,7 @@ namespace Services
             var displayLargeAppIcon = StaticNotificationStorage.ReadStyleBoolParam("default_style_display_large_app_icon", false);
             var color = StaticNotificationStorage.TryReadStyleIntParam("default_style_color", out var y)
                 ? y
-                : (int)Application.Context.Resources.GetColor(ReadManifestIntData("com.google.firebase.messaging.default_notification_color"));
+                : ReadManifestIntData("com.google.firebase.messaging.default_notification_color") is var colorId and not 0 ? (int)Application.Context.Resources.GetColor(colorId) : 0;
 
             var channelId = StaticNotificationStorage.ReadStyleStrParam("default_style_channel_id") ?? ReadManifestData("com.google.firebase.messaging.default_notification_channel_id");
             var channelName = StaticNotificationStorage.ReadStyleStrParam("default_style_channel_name");

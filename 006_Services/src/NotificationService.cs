@@ -91,7 +91,7 @@ namespace Services
 
             reaction = reaction.ChangeTimestamp();
             _notificationReactions.Add(reaction);
-            StaticNotificationStorage.UpdateNotifReactions(_notificationReactions);
+            StaticNotificationStorage.UpdateNotifReactions(_notificationReactions.Except(_consumedNotificationReactions).ToList());
             NotificationReactionsChanged?.Invoke();
         }
 
@@ -137,7 +137,7 @@ namespace Services
             var reaction1 = reaction2.ChangeReaction(ReactionEnum.Opened);
             _notificationReactions.Add(reaction2);
             _notificationReactions.Add(reaction1);
-            StaticNotificationStorage.UpdateNotifReactions(_notificationReactions);
+            StaticNotificationStorage.UpdateNotifReactions(_notificationReactions.Except(_consumedNotificationReactions).ToList());
             NotificationReactionsChanged?.Invoke();
         }
 

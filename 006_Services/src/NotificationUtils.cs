@@ -70,7 +70,8 @@ namespace Services
             // android throws an exception when SetExact or SetExactAndAllowWhileIdle is called.
             // https://developer.android.com/about/versions/14/changes/schedule-exact-alarms
             // https://developer.android.com/about/versions/12/behavior-changes-12#exact-alarm-permission
-            if (alarm.CanScheduleExactAlarms())
+            // CanScheduleExactAlarms exists from 31 on; below it exact alarms need no permission.
+            if ((int)Build.VERSION.SdkInt < 31 || alarm.CanScheduleExactAlarms())
             {
                 alarm.SetExact(AlarmType.RtcWakeup, timeInMillis, pendingIntent);
             }

@@ -98,9 +98,9 @@ public class BorderWidget : CanvasWidget
             var height = y2 - y1;
             var radius = Radius;
             // Example: with Radius 10 and width 8, radius becomes 4.
-            if (radius > width)
+            if (radius > width / 2)
                 radius = width / 2;
-            if (radius > height)
+            if (radius > height / 2)
                 radius = height / 2;
 
             // The path starts at the top edge before the top-right corner and runs clockwise: arcs

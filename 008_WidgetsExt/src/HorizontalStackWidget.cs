@@ -47,8 +47,8 @@ public partial class HorizontalStackWidget : ContainerWidget
         }
 
         // The last loop pass added one Spacing too many, so it is taken off before adding the
-        // right padding.
-        var extendedWidth = left - Spacing + Padding.Right;
+        // right padding; with no children none was added.
+        var extendedWidth = left - (Widgets.Count > 0 ? Spacing : 0) + Padding.Right;
 
         Width = extendedWidth;
 

@@ -5,6 +5,7 @@ namespace Widgets.Ext;
 public class LongLeftClickGesture(Action? action = null) : AGesture
 {
     private bool _down;
+    private int _press;
 
     /// <summary>
     /// async void, so handling resumes on a timer after OnEvent returns. The action fires if no up
@@ -17,11 +18,12 @@ public class LongLeftClickGesture(Action? action = null) : AGesture
             case FingerDownEvent:
             case MouseDownEvent:
             {
+                var press = ++_press;
                 _down = true;
                 await Task.Delay(1000);
-                // Two presses within one second, with no release between them, can fire the action
-                // from the first timer.
-                if (!_down) return;
+                // Only the timer of the latest press may fire, so an earlier press released within
+                // the second does not fire on a later one's hold.
+                if (!_down || press != _press) return;
 
                 _down = false;
                 action?.Invoke();

@@ -5,13 +5,13 @@ using Widgets.Droid;
 namespace Widgets.Maui.Controls;
 
 /// <summary>
-/// One factory per Context, kept for the life of the process; entries are never removed, so each
-/// cached Activity stays referenced.
+/// One factory per Context, kept while that Context lives; the cache does not keep an Activity
+/// alive once it is destroyed.
 /// </summary>
 public class ViewFactoryServiceContainer
 {
     private static readonly List<Action<ViewFactory>> _registrations = new();
-    private static readonly Dictionary<Context, ViewFactory> _cache = new();
+    private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Context, ViewFactory> _cache = new();
 
     public static void AddRegistration(Action<ViewFactory> e)
     {
@@ -26,7 +26,7 @@ public class ViewFactoryServiceContainer
     {
         if (!_cache.TryGetValue(e, out var factory))
         {
-            _cache[e] = factory = new ViewFactory((Activity)e);
+            _cache.AddOrUpdate(e, factory = new ViewFactory((Activity)e));
 
             foreach (var registration in _registrations) registration(factory);
         }

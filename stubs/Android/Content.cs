@@ -385,7 +385,11 @@ namespace Android.Content.Res
 
         public Util.DisplayMetrics DisplayMetrics => Screen;
 
-        public Graphics.Color GetColor(int id) => new(0, 0, 0);
+        // The app ships no colour resources: every id is not found, as a device answers for an id
+        // that names none (0 among them).
+        public Graphics.Color GetColor(int id) => throw new NotFoundException($"Resource ID #0x{id:x}");
+
+        public class NotFoundException(string message) : Exception(message);
     }
 }
 

@@ -47,10 +47,14 @@ public class ServicesTests(AndroidFixture device)
 
         Assert.Equal(new[] { "First", "Second" }, shown.Select(it => it.Notification.Title));
         Assert.Empty(notifications.ScheduledLocalNotifications);
+        NotificationReaction? handled = null;
         foreach (var (_, _, notification) in shown.ToList())
         {
             NotificationManager.Current.Tap(notification);
             device.Activity.OnNewIntent(Activity.Started.Last());
+            // The opening handled before this tap stays out of storage.
+            Assert.DoesNotContain(StaticNotificationStorage.GetNotifReactions(), it => it.Reaction == ReactionEnum.Opened && it.GetPayload("kind") == handled?.GetPayload("kind"));
+            notifications.Consume(handled = notifications.NotificationReactions.Last());
         }
 
         var opened = notifications.NotificationReactions.Where(it => it.Reaction == ReactionEnum.Opened).Select(it => it.GetPayload("kind"));

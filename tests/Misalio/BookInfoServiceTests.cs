@@ -57,7 +57,7 @@ public class BookInfoServiceTests
                 ErrorOrNull = "offline";
             else
             {
-                MaxCount = api.Levels[level];
+                MaxCount = level < api.Levels.Length ? api.Levels[level] : 0;
                 HasNextLevel = level + 1 < api.Levels.Length;
                 ResponseISBN13 = ISBN13.Parse("9780306406157");
             }
@@ -125,6 +125,25 @@ public class BookInfoServiceTests
         Assert.Equal(5.0, service.GetPriceSaved(ISBN13.Parse("9780306406157")));
     }
 
+    private static Task Refresh(BookInfoService service)
+    {
+        var refresh = service.GetType().GetMethod("RefreshPricesInternalAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
+        return (Task)refresh.Invoke(service, new object[] { new List<IGetBookInfoRequest>(), DateTime.Now.AddMinutes(1) })!;
+    }
+
+    [Fact]
+    public async Task LevelsBeyondALastFirstLevelAreDroppedAfterARefresh()
+    {
+        var api = new FakeApi();
+        var service = new BookInfoService(api, new MemoryStorage());
+        Assert.Equal(new[] { 2, 2, 1 }, await service.SplitByLevelsAsync(Isbn10, 5, false));
+
+        api.Levels = new[] { 2 };
+        await Refresh(service);
+
+        Assert.Equal(new[] { 2 }, await service.SplitByLevelsAsync(Isbn10, 5, false));
+    }
+
     [Fact]
     public async Task FailedLevelIsRefreshedByTheNumberAskedFor()
     {
@@ -135,8 +154,7 @@ public class BookInfoServiceTests
         Assert.Equal("offline", description.ErrorOrNull);
 
         api.Fail = false;
-        var refresh = service.GetType().GetMethod("RefreshPricesInternalAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
-        await (Task)refresh.Invoke(service, new object[] { new List<IGetBookInfoRequest>(), DateTime.Now.AddMinutes(1) })!;
+        await Refresh(service);
 
         Assert.Equal(new[] { "0306406152/0", "0306406152/0" }, api.LevelCalls);
         Assert.Equal(new[] { 2, 1 }, await service.SplitByLevelsAsync(Isbn10, 3, false));

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using Widgets.Core;
 using Widgets.Ext;
 using Xunit;
@@ -70,6 +71,23 @@ public class GestureTests
 
         Assert.Equal(0, clicks);
         Assert.Equal(20f, scroll.ScrollYValue.Value);
+    }
+
+    [Fact]
+    public async Task LongPressFiresAfterASecondOfTheLatestHoldOnly()
+    {
+        var fired = 0;
+        var gesture = new LongLeftClickGesture(() => fired++);
+
+        gesture.OnEvent(new FingerDownEvent(0, 0, 0));
+        gesture.OnEvent(new FingerUpEvent(0, 0, 0));
+        await Task.Delay(500);
+        gesture.OnEvent(new FingerDownEvent(0, 0, 0));
+        await Task.Delay(850);
+        Assert.Equal(0, fired);
+
+        await Task.Delay(1000);
+        Assert.Equal(1, fired);
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Android.Graphics;
 using Android.OS;
 using Android.Views;
@@ -41,6 +42,33 @@ public class RendererTests(AndroidFixture device)
         using var png = File.Create(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "calrovio-renderer-test.png"));
         bitmap.Compress(Bitmap.CompressFormat.Png, 100, png);
         return bitmap;
+    }
+
+    [Fact]
+    public void RoundedCornersTakeAtMostHalfOfTheShorterSide()
+    {
+        var shape = (ShapeUnit)new BorderWidget { Radius = 15 }.OnVisual(40, 20).Single();
+
+        Assert.All(shape.Segments.OfType<Arc>(), it => Assert.Equal(10, it.Radius));
+    }
+
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static WeakReference ActivityWithAFactory()
+    {
+        var activity = new global::Android.App.Activity();
+        ViewFactoryServiceContainer.GetFactory(activity);
+        return new WeakReference(activity);
+    }
+
+    [Fact]
+    public void AnActivityGoneIsNotKeptByItsViewFactory()
+    {
+        var activity = ActivityWithAFactory();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        GC.Collect();
+
+        Assert.False(activity.IsAlive);
     }
 
     [Fact]

@@ -39,6 +39,7 @@ namespace Services
 
 			//play it...
 			_mediaPlayer?.Stop();
+			_mediaPlayer?.Release();
 			_mediaPlayer = new MediaPlayer();
 			_mediaPlayer.Reset();
 			_mediaPlayer.SetDataSource(file);

@@ -218,7 +218,7 @@ namespace Misalio.Core.Services
                 if (!req.HasNextLevel)
                 {
                     // On the last level, anything cached beyond it is trimmed.
-                    if (level > 0 && level + 1 < list.Count)
+                    if (level + 1 < list.Count)
                     {
                         list.RemoveRange(level + 1, list.Count - level - 1);
                     }
