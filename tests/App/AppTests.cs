@@ -71,6 +71,19 @@ public class AppTests(ServerFixture server)
     }
 
     [Fact]
+    public void CameraAllowedWhenAskedAgainOnReturnHidesTheNoPermissionPanel()
+    {
+        using var app = Start();
+        app.Do("tap Skip");
+        app.Do("deny");
+        app.Do("allow");
+        app.Do("leave");
+        Assert.Contains("No camera permissions", app.Do("return"));
+
+        Assert.DoesNotContain("No camera permissions", app.Do("allow"));
+    }
+
+    [Fact]
     public void TypingAnIsbnAddsTheBookToTheCart()
     {
         using var app = Start();
@@ -148,9 +161,9 @@ public class AppTests(ServerFixture server)
     }
 
     /// <summary>
-    /// From the sign-in page: a new account, then checkout steps 1 and 2.
+    /// From the sign-in page: a new account, then checkout steps 1 and 2; gives the account's e-mail.
     /// </summary>
-    private static void RegisterToStep3(HostSession app)
+    private static string RegisterToStep3(HostSession app)
     {
         app.Do("tap Register");
         var email = NewEmail();
@@ -172,14 +185,15 @@ public class AppTests(ServerFixture server)
         app.Do("type 62701");
         app.Do("back");
         Assert.Contains("page: CheckoutStep3Page", app.Do("tap Next"));
+        return email;
     }
 
     [Fact]
-    public void CheckoutStepsSubmitTheOrderThatMyOrdersLists()
+    public async Task CheckoutStepsSubmitTheOrderThatMyOrdersLists()
     {
         using var app = Start();
         ToSignIn(app);
-        RegisterToStep3(app);
+        var email = RegisterToStep3(app);
 
         app.Do("tap I agree with the");
         var thanks = app.Do("tap Sell books");
@@ -191,6 +205,13 @@ public class AppTests(ServerFixture server)
         var orders = app.Do("tap My buyback orders");
         Assert.Contains("Approved for shipping", orders);
         Assert.Contains("$15.50", orders);
+
+        // Recalculated meanwhile from another device: the button here is refused and says so.
+        var login = await global::Misalio.MisalioApi.Login(email, "secret1");
+        var session = new global::Misalio.Session(login.userId, login.token, null);
+        var order = (await global::Misalio.MisalioApi.GetOrdersAsync(session, 1, 10, null, global::Misalio.OrderStatus.AllStatuses)).orders[0];
+        await global::Misalio.MisalioApi.RecalculateAsync(session, order.orderId);
+        Assert.Contains("can't be recalculated", app.Do("tap Recalculate"));
     }
 
     [Fact]

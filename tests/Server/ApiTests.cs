@@ -86,7 +86,9 @@ public class ApiTests(ServerFixture server)
         var promo = await MisalioApi.CheckPromo("BOOKS5", session.userId, 20, 2);
         Assert.Equal(("5", 5.0), (promo.bonusId, promo.bonusAmount));
         await Assert.ThrowsAsync<Exception>(() => MisalioApi.CheckPromo("NOPE", session.userId, 20, 2));
-        Assert.Equal(5.0, await MisalioApi.MinTotal());
+        Assert.Equal(5.0, await MisalioApi.MinTotalSafeAsync());
+        // The online monitor's call leaves no subscription behind.
+        Assert.False(((System.Reactive.Subjects.BehaviorSubject<bool>)InternetStatusMonitor.Online).HasObservers);
 
         var submitted = await MisalioApi.Submit(new SubmitRequest
         {

@@ -54,6 +54,8 @@ namespace Misalio
             try
             {
                 var user = await MisalioApi.ValidateUser(userId, token);
+                // A sign-in or logout meanwhile has replaced these credentials; its session stands.
+                if (token != _savedToken) return CurrentSession;
                 CurrentSession = new Session(userId, token, user);
                 // Keeps the last validated email so GetEmail works after logout.
                 email = CurrentSession.Email;
@@ -63,6 +65,7 @@ namespace Misalio
             {
                 // Any validation failure is treated as signed out; stored credentials remain.
                 Log.Warn(e);
+                if (token != _savedToken) return CurrentSession;
 
                 CurrentSession = null;
                 return null;

@@ -39,9 +39,9 @@ namespace Utils
                             // solid #FF0000"; the middle word is never read.
                             var borderArr = val.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                             // The width is read from the first word and kept even if the colour
-                            // fails to parse, but nothing is stroked without a colour.
-                            _strokePaintStrokeWidth = PxToFloat(borderArr[0]);
-                            if (Color.TryParse(borderArr[2], out var bdColor))
+                            // fails to parse or is missing, but nothing is stroked without a colour.
+                            _strokePaintStrokeWidth = borderArr.Length > 0 ? PxToFloat(borderArr[0]) : 0f;
+                            if (borderArr.Length > 2 && Color.TryParse(borderArr[2], out var bdColor))
                                 _strokePaint = new Pen(bdColor, _strokePaintStrokeWidth);
                             break;
                         case "border-radius":

@@ -114,7 +114,7 @@ namespace Utils
 
                         bitmap = await Task.Run(async () =>
                         {
-                            var stream = await _http.GetStreamAsync(uri);
+                            using var stream = await _http.GetStreamAsync(uri);
                             return FromStream(stream);
                         });
                     }
@@ -126,8 +126,10 @@ namespace Utils
                 // may both download it.
                 NativeUriBitmaps[uri] = bitmap;
             }
-            // On a cache hit the bitmap is set immediately, without any request.
-            SetNativeBitmap(image, bitmap);
+            // On a cache hit the bitmap is set immediately, without any request; after a download
+            // only while the image still asks for this URI, so an older, slower one can't win.
+            if (GetUri(image) == uri)
+                SetNativeBitmap(image, bitmap);
         }
 
         /// <summary>
@@ -231,7 +233,7 @@ namespace Utils
                         _http ??= new HttpClient();
                         bitmap = await Task.Run(async () =>
                         {
-                            var stream = await _http.GetStreamAsync(uri);
+                            using var stream = await _http.GetStreamAsync(uri);
                             return FromStream(stream);
                         });
                         NativeUriBitmaps[uri] = bitmap;
@@ -250,7 +252,8 @@ namespace Utils
         {
             string res = resource.ToLowerInvariant();
             if (!NativeBitmaps.TryGetValue(res, out var bitmap))
-                NativeBitmaps[res] = bitmap = FromStream(GetImageStream(resource));
+                using (var stream = GetImageStream(resource))
+                    NativeBitmaps[res] = bitmap = FromStream(stream);
 
             // When FromStream returns null, the Image falls back to a regular ImageSource that
             // opens a new resource stream on each request.
@@ -310,7 +313,8 @@ namespace Utils
                 {
                     var (nameResource, assembly) = pair;
                     if (!SkiaBitmaps.TryGetValue(nameResource, out skiaBitmap))
-                        skiaBitmap = g.LoadImageFromStream(assembly.GetManifestResourceStream(nameResource));
+                        using (var stream = assembly.GetManifestResourceStream(nameResource))
+                            skiaBitmap = g.LoadImageFromStream(stream);
                     SkiaBitmaps[nameResource] = skiaBitmap;
                 }
                 // A name with no matching resource is cached as null, so the lookup is not

@@ -211,6 +211,8 @@ internal class CartBookItemWidget : OverflowWidget
         if (book == null) return;
 
         var item = await _servicesContainer.BookInfo.GetBookDescriptionAsync(book.ISBN13, book.FirstInCart);
+        // The row may have been given another item meanwhile; that item's load fills it.
+        if (book != _cartItem) return;
         _title.Text = item.Title;
         _isbn.Text = book.ISBN13.Value;
         _condition.Text = book.Condition.ToHumanString();

@@ -171,6 +171,10 @@ namespace CalroVio.NewPages
                 Console.WriteLine($"ListenCameraPermission | hasPermission2: {hasPermission2}");
                 if (token.IsCancellationRequested)
                     return;
+                
+                _page.NoCameraPermissions = !hasPermission2;
+                if (hasPermission2)
+                    return;
             }
         }
 
@@ -287,15 +291,15 @@ namespace CalroVio.NewPages
         /// </summary>
         private async void AddIsbn(ISBN isbn)
         {
-            if (ISBN13.TryParse(isbn.Value, out var isbn13)
-                && _cart.Contains(isbn13))
-            {
-                await AlreadyInCart(isbn13);
-                return;
-            }
-
             try
             {
+                if (ISBN13.TryParse(isbn.Value, out var isbn13)
+                    && _cart.Contains(isbn13))
+                {
+                    await AlreadyInCart(isbn13);
+                    return;
+                }
+
                 _page.Loading = true;
                 
                 // The second argument says whether this would be the first book in the cart; it is

@@ -127,9 +127,7 @@ namespace CalroVio.NewPages
 
 		internal void OpenMyOrders()
 		{
-			// Uses the same tracking event name as transaction history, so the two actions cannot
-			// be told apart in analytics.
-			_tracker.TrackEvent("TransactionHistoryPressed");
+			_tracker.TrackEvent("MyOrdersPressed");
 			WithCheckInternet(() =>
 			{
 				_state?.CompleteWithOpenMyOrders();

@@ -64,6 +64,8 @@ namespace CalroVio.NewPages
         var status = _page.FilterStatus.Value;
         // Server pages are 1-based, so the first request asks for page 1.
         var firstPage = await Misalio.MisalioApi.GetOrdersAsync(_sessionManager.CurrentSession, 1, PerPage, orderName, status);
+        // A reload for filters changed meanwhile is left to the newer request.
+        if (orderName != _page.FilterText.Value || status != _page.FilterStatus.Value) return;
         // Replacing the array drops every page fetched under the old filters. For example, 3 total
         // pages give slots [first, null, null], and "show more" stays visible until all slots are
         // filled.
@@ -87,11 +89,13 @@ namespace CalroVio.NewPages
         var orderName = _page.FilterText.Value;
         var status = _page.FilterStatus.Value;
         // The first unfetched slot is the next page to load; index 1 maps to server page 2.
-        var page = _orderPages.IndexOf(it => it == null);
+        var orderPages = _orderPages;
+        var page = orderPages.IndexOf(it => it == null);
         // -1 means every page is already loaded, so there is nothing more to fetch.
         if (page == -1) return;
         var orderPage = await Misalio.MisalioApi.GetOrdersAsync(_sessionManager.CurrentSession, page + 1, PerPage, orderName, status);
-        _orderPages[page] = orderPage;
+        // Stored in the array it was asked for; a reload meanwhile has replaced that one.
+        orderPages[page] = orderPage;
         UpdateOrders();
       }
       catch (Exception ex)
@@ -154,13 +158,20 @@ namespace CalroVio.NewPages
     }
 
     /// <summary>
-    /// async void: an exception from RecalculateAsync is not caught by ShowError, and no loading
-    /// indicator is shown here.
+    /// async void: a failed recalculation is shown by ShowError; no loading indicator is shown
+    /// here.
     /// </summary>
     internal async void OnRecalculate(Misalio.OrderListResponse.Result.OrderData order)
     {
-      await Misalio.MisalioApi.RecalculateAsync(_sessionManager.CurrentSession, order.orderId);
-      await LoadOrdersAsync();
+      try
+      {
+        await Misalio.MisalioApi.RecalculateAsync(_sessionManager.CurrentSession, order.orderId);
+        await LoadOrdersAsync();
+      }
+      catch (Exception ex)
+      {
+        ShowError(ex);
+      }
     }
 
     internal void OnClose()

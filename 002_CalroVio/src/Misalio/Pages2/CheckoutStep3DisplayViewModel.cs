@@ -96,22 +96,27 @@ class CheckoutStep3ViewModel : NotifyPropertyChanged {
         InitAsync();
     }
     /// <summary>
-    /// async void: runs unobserved from the constructor, so an exception here is not caught by the
-    /// caller.
+    /// async void: runs unobserved from the constructor, so an exception is caught and logged here
+    /// and the spinner stops.
     /// </summary>
     async void InitAsync() {
-        Loading = true;
-        await Tasks.NextFrame();
-        await InitBonusCodeAsync();
-        await InitBooksAsync();
-        // First total from the current prices so the screen shows a number early; recomputed after
-        // prices refresh.
-        await UpdateTotalOffer();
-        // The minimum-total fetch and the price refresh run in parallel before the final total.
-        await Task.WhenAll(_minTotalTask,
-            _bookInfoService.RefreshPricesAsync()
-        );
-        await UpdateTotalOffer();
+        try {
+            Loading = true;
+            await Tasks.NextFrame();
+            await InitBonusCodeAsync();
+            await InitBooksAsync();
+            // First total from the current prices so the screen shows a number early; recomputed after
+            // prices refresh.
+            await UpdateTotalOffer();
+            // The minimum-total fetch and the price refresh run in parallel before the final total.
+            await Task.WhenAll(_minTotalTask,
+                _bookInfoService.RefreshPricesAsync()
+            );
+            await UpdateTotalOffer();
+        }
+        catch (Exception ex) {
+            CalroVioLoggerBuilder.Shared.Error(ex);
+        }
         Loading = false;
     }
     async Task InitBooksAsync() {

@@ -331,8 +331,16 @@ namespace Misalio.Storyboards
                                 new Action(async () =>
                                 {
                                     // The payload is refreshed so that Checkout reads the newly
-                                    // confirmed PayPal e-mail.
-                                    _checkoutParams.Payload = await MisalioApi.ValidateUser(_checkoutParams.Session);
+                                    // confirmed PayPal e-mail; on failure the page closes with the
+                                    // payload it had.
+                                    try
+                                    {
+                                        _checkoutParams.Payload = await MisalioApi.ValidateUser(_checkoutParams.Session);
+                                    }
+                                    catch (Exception e)
+                                    {
+                                        Log.Error(e);
+                                    }
                                     state.CompleteWithClose();
                                 })();
                             }
@@ -718,12 +726,20 @@ namespace Misalio.Storyboards
                                     _eventTracker.TrackEvent("SingIn", "success", "true", "type", "FB");
                                     var session = new Session(result["user"], result["token"], null);
                                     // Storing the session is fired and not awaited because
-                                    // onNavigating has to return synchronously.
+                                    // onNavigating has to return synchronously; a failure is
+                                    // logged and the page stays open.
                                     new Action(
                                         async () =>
                                         {
-                                            session = await _sessionManager.UpdateSessionAsync(session);
-                                            state.CompleteWithContinue(session, null);
+                                            try
+                                            {
+                                                session = await _sessionManager.UpdateSessionAsync(session);
+                                                state.CompleteWithContinue(session, null);
+                                            }
+                                            catch (Exception e)
+                                            {
+                                                Log.Error(e);
+                                            }
                                         })();
                                 }
                             }

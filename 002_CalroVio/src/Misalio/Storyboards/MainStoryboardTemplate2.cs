@@ -28,6 +28,7 @@ abstract class MainStoryboardTemplate2
         var oldCts = Interlocked.Exchange(ref cts, newCts);
         // Null on the very first start, when no earlier run exists.
         oldCts?.Cancel();
+        oldCts?.Dispose();
         return newCts;
     }
     /// <summary>
@@ -40,6 +41,7 @@ abstract class MainStoryboardTemplate2
         // is harmless.
         var oldCts = Interlocked.Exchange(ref cts, null);
         oldCts?.Cancel();
+        oldCts?.Dispose();
     }
     /// <summary>
     /// Entry point when the app is opened from a push notification. The payload goes first to the

@@ -41,9 +41,9 @@ internal class InternetStatusMonitor
             try
             {
                 bool? online = null;
-                // The subscription is never disposed; each attempt adds one. It resets the local,
+                // One subscription per attempt, disposed when the attempt ends. It resets the local,
                 // so only changes during the call are seen.
-                _online.Subscribe(it => online = it);
+                using var _ = _online.Subscribe(it => online = it);
                 online = null;
                 var result = await func();
 
