@@ -147,9 +147,7 @@ namespace Misalio.Core.Services
         {
             // Values are copied so the dictionary may change during the awaits. Distinct matters
             // because one list can sit under several keys and should be refreshed once.
-            var tmp2 = _requests.Values.ToList();
-            var tmp3 = tmp2.Distinct().ToList();
-            foreach (var list in tmp3)
+            foreach (var list in _requests.Values.Distinct().ToList())
             {
                 for (var level = 0; level < list.Count; level++)
                 {
@@ -200,7 +198,6 @@ namespace Misalio.Core.Services
                     // Added before the await, so list index always equals level.
                     list.Add(req);
                     await req.SendAsync();
-                    var error = req.ErrorOrNull;
                     LinkReqList(req.BookDescription.ISBN10, req.BookDescription.ISBN13, firstInCart, list);
                 }
                 await req.WaitAsync();
@@ -238,7 +235,7 @@ namespace Misalio.Core.Services
         /// On error it returns (0, 0, error) and saves nothing; otherwise, as a side effect, the
         /// price is stored under the response's ISBN-13.
         /// </summary>
-        private (double price, int count, string?) PrerarePriceResult(IGetBookInfoRequest2 req, EditionTypes edition)
+        private (double price, int count, string?) PreparePriceResult(IGetBookInfoRequest2 req, EditionTypes edition)
         {
             if (req.ErrorOrNull != null)
             {
@@ -264,7 +261,7 @@ namespace Misalio.Core.Services
             if (exreq is not null)
             {
                 await exreq.WaitAsync();
-                return PrerarePriceResult(exreq, edition);
+                return PreparePriceResult(exreq, edition);
             }
 
             await Task.WhenAll(list.Select(it => it.WaitAsync()));
@@ -272,7 +269,7 @@ namespace Misalio.Core.Services
             exreq = list.FirstOrDefault(it => it.ResponseCount == count);
             if (exreq is not null)
             {
-                return PrerarePriceResult(exreq, edition);
+                return PreparePriceResult(exreq, edition);
             }
 
             var req = _misalioApiService.CreateGetBookInfo2(isbn, firstInCart, count, condition);
@@ -280,7 +277,7 @@ namespace Misalio.Core.Services
             // wait for it.
             SaveReq2(req);
             await req.SendAsync();
-            return PrerarePriceResult(req, edition);
+            return PreparePriceResult(req, edition);
         }
 
         /// <summary>
@@ -290,7 +287,7 @@ namespace Misalio.Core.Services
         public async Task<IReadOnlyList<int>> SplitByLevelsAsync(ISBN isbn, int quantity, bool firstInCart)
         {
             var list = await ValidateAsync(isbn, quantity, firstInCart);
-            var sp = new List<int> { };
+            var sp = new List<int>();
             var quantityLeft = quantity;
             for (int i = 0; quantityLeft > 0; i++)
             {

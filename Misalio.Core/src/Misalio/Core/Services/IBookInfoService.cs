@@ -16,7 +16,7 @@ namespace Misalio.Core.Services
         Task RefreshPricesAsync();
         Task<BookDescription> SearchAsync(ISBN isbn, bool firstInCart);
         Task<(double price, int count, string? errorOrNull)> GetPriceAsync(ISBN isbn, int quantity, ConditionTypes condition, EditionTypes edition, bool firstInCart);
-        Task<BookDescription> GetBookDescriptionAsync(Utils.ISBN isbn, bool firstInCart);
+        Task<BookDescription> GetBookDescriptionAsync(ISBN isbn, bool firstInCart);
         Task<IReadOnlyList<int>> SplitByLevelsAsync(ISBN isbn, int quantity, bool firstInCart);
         /// <summary>
         /// Last price GetPriceAsync stored for this ISBN-13.
