@@ -162,7 +162,7 @@ namespace Services
             requests.RemoveAll(it => it.Id == request.Id);
             requests.Add(request);
             StaticNotificationStorage.UpdateRequests(requests);
-            NotificationUtils.ScheduleAlarm(_appLifecycleService.ApplicationConext, request.Id, request.Time);
+            NotificationUtils.ScheduleAlarm(_appLifecycleService.ApplicationContext, request.Id, request.Time);
         }
 
         public void Cancel(LocalNotificationRequest request)
@@ -170,7 +170,7 @@ namespace Services
             var requests = StaticNotificationStorage.GetRequests();
             requests.RemoveAll(it => it.Id == request.Id);
             StaticNotificationStorage.UpdateRequests(requests);
-            NotificationUtils.CancelAlarm(_appLifecycleService.ApplicationConext, request.Id);
+            NotificationUtils.CancelAlarm(_appLifecycleService.ApplicationContext, request.Id);
         }
 
         public void Consume(NotificationReaction reaction)

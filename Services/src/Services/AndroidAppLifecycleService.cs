@@ -19,7 +19,7 @@ namespace Services
 
         public Activity Activity { get; private set; }
 
-        public Context ApplicationConext => Application.Context;
+        public Context ApplicationContext => Application.Context;
 
         /// <summary>
         /// The intent the activity was created with, until a new one comes.

@@ -31,8 +31,8 @@ namespace Services {
 			var facebookCallbackProxy = new FacebookCallbackProxy();
 			// The login activity's result must be forwarded to LoginManager, or the callback never
 			// fires and the await never finishes.
-			Action<int, Result, Intent> onActivityResult = (arg1, arg2, arg3) => {
-				LoginManager.Instance.OnActivityResult((int) arg2, arg3, facebookCallbackProxy);
+			Action<int, Result, Intent> onActivityResult = (requestCode, resultCode, data) => {
+				LoginManager.Instance.OnActivityResult((int) resultCode, data, facebookCallbackProxy);
 			};
 			Java.Lang.Object loginObj;
 
@@ -60,7 +60,6 @@ namespace Services {
 
 			var appId = login.AccessToken.ApplicationId;
 			var token = login.AccessToken.Token;
-			_ = login.AuthenticationToken;
 
 			var recvParams = new Bundle();
 			recvParams.PutString("fields", "id,name,link,email,picture,first_name,last_name");
@@ -201,25 +200,25 @@ namespace Services {
 		}
 
 		private class FacebookCallbackProxy : Java.Lang.Object, IFacebookCallback {
-			private readonly TaskCompletionSource<Java.Lang.Object> _cts =
+			private readonly TaskCompletionSource<Java.Lang.Object> _tcs =
 				new TaskCompletionSource<Java.Lang.Object>();
 
-			public Task<Java.Lang.Object> Task => _cts.Task;
+			public Task<Java.Lang.Object> Task => _tcs.Task;
 
 			/// <summary>
 			/// Cancelling faults the awaiting task with TaskCanceledException, which Login catches
 			/// and turns into a null result.
 			/// </summary>
 			public void OnCancel() {
-				_cts.TrySetCanceled();
+				_tcs.TrySetCanceled();
 			}
 
 			public void OnError(FacebookException error) {
-				_cts.TrySetException(error);
+				_tcs.TrySetException(error);
 			}
 
-			public async void OnSuccess(Java.Lang.Object result) {
-				_cts.TrySetResult(result);
+			public void OnSuccess(Java.Lang.Object result) {
+				_tcs.TrySetResult(result);
 			}
 		}
 	}

@@ -11,7 +11,7 @@ namespace Services
     /// </summary>
     public class AndroidPlatformInfo(AndroidAppLifecycleService lifecycleService) : IPlatformInfo
     {
-        private Android.Util.DisplayMetrics Metrics => lifecycleService.ApplicationConext.Resources.DisplayMetrics;
+        private Android.Util.DisplayMetrics Metrics => lifecycleService.ApplicationContext.Resources.DisplayMetrics;
 
         public float SafeAreaInsetsTop => 0;
         public float SafeAreaInsetsBottom => 0;
