@@ -205,8 +205,6 @@ namespace Android.Hardware.Camera2.Params
 {
     public class StreamConfigurationMap : Java.Lang.Object
     {
-        public int[] GetOutputFormats() => new[] { (int)ImageFormatType.Yuv420888 };
-
         public Util.Size[]? GetOutputSizes(Java.Lang.Class type) => new[] { new Util.Size(Camera.FrameWidth, Camera.FrameHeight) };
     }
 }

@@ -273,14 +273,14 @@ public class Camera2View : FrameLayout, TextureView.ISurfaceTextureListener
 			var barcodes = new List<DetectorViewResult.Barcode>();
 
 			if(barcodeProcessTask != null) {
-				var barcodes2 = await barcodeProcessTask;
-				var barcodes3 = barcodes2.JavaCast<Java.Util.ArrayList>();
-				foreach (var barcode in barcodes3.ToEnumerable()) {
-					var barcode2 = (Xamarin.Google.MLKit.Vision.Barcode.Common.Barcode)barcode;
+				var detected = await barcodeProcessTask;
+				var detectedList = detected.JavaCast<Java.Util.ArrayList>();
+				foreach (var item in detectedList.ToEnumerable()) {
+					var barcode = (Xamarin.Google.MLKit.Vision.Barcode.Common.Barcode)item;
 					// The DetectorViewResult constructors read corners 0 to 3, so four points are
 					// expected.
-					var corners = barcode2.GetCornerPoints()!.Select(it => (it.X, it.Y)).ToArray();
-					barcodes.Add(new DetectorViewResult.Barcode(barcode2.RawValue!, corners));
+					var corners = barcode.GetCornerPoints()!.Select(it => (it.X, it.Y)).ToArray();
+					barcodes.Add(new DetectorViewResult.Barcode(barcode.RawValue!, corners));
 				}
 			}
 			if(textProcessTask!=null) {

@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Hardware.Camera2;
 using Android.Hardware.Camera2.Params;
-using Android.Media;
 using Android.Util;
 
 namespace Camera2View.Droid;
@@ -24,17 +23,12 @@ internal class CameraInfo {
 		CameraId = cameraIdList[0];
 
 		var map = (StreamConfigurationMap)cameraManager.GetCameraCharacteristics(CameraId).Get(CameraCharacteristics.ScalerStreamConfigurationMap)!;
-		var formats = map.GetOutputFormats();
-		var sizesForClass_SurfaceTexture = map.GetOutputSizes(Java.Lang.Class.FromType(typeof(SurfaceTexture)))!;
-		var sizesForClass_ImageReader = map.GetOutputSizes(Java.Lang.Class.FromType(typeof(ImageReader)))!;
+		var surfaceTextureSizes = map.GetOutputSizes(Java.Lang.Class.FromType(typeof(SurfaceTexture)))!;
 
-		var width = sizesForClass_SurfaceTexture[0].Width;
-		var height = sizesForClass_SurfaceTexture[0].Height;
+		Width = surfaceTextureSizes[0].Width;
+		Height = surfaceTextureSizes[0].Height;
 		// Always 90. It is passed to ML Kit as the frame rotation and reported in every
 		// FrameViewResult.
-		var rotation = 90;
-		Width = width;
-		Height = height;
-		Rotation = rotation;
+		Rotation = 90;
 	}
 }
