@@ -56,12 +56,12 @@ namespace Services
             }
         }
 
-        private void AppLifecycleService_OnNewIntentEvent(Android.App.Activity? arg1, Intent? intent)
+        private void AppLifecycleService_OnNewIntentEvent(Android.App.Activity? activity, Intent? intent)
         {
             ProcessIntent(intent);
         }
 
-        private void AppLifecycleService_OnCreateEvent(Android.App.Activity? a, Bundle? __)
+        private void AppLifecycleService_OnCreateEvent(Android.App.Activity? activity, Bundle? savedInstanceState)
         {
             ProcessIntent(_appLifecycleService.IntentFromOnCreate);
         }
@@ -133,10 +133,10 @@ namespace Services
                 }
             }
 
-            var reaction2 = new NotificationReaction(NotificationSourceEnum.CustomerIO, ReactionEnum.Delivered, title, body, DateTimeOffset.Now, remotePayload);
-            var reaction1 = reaction2.ChangeReaction(ReactionEnum.Opened);
-            _notificationReactions.Add(reaction2);
-            _notificationReactions.Add(reaction1);
+            var delivered = new NotificationReaction(NotificationSourceEnum.CustomerIO, ReactionEnum.Delivered, title, body, DateTimeOffset.Now, remotePayload);
+            var opened = delivered.ChangeReaction(ReactionEnum.Opened);
+            _notificationReactions.Add(delivered);
+            _notificationReactions.Add(opened);
             StaticNotificationStorage.UpdateNotifReactions(_notificationReactions.Except(_consumedNotificationReactions).ToList());
             NotificationReactionsChanged?.Invoke();
         }

@@ -46,7 +46,7 @@ namespace Services
             string? channelId = null,
             string? channelDesc = null,
             int? smallIconResource = null,
-            bool? displayLargAppIcon = null,
+            bool? displayLargeAppIcon = null,
             int? color = null,
             int? customLayoutId = null,
             int? customLayoutTitleId = null,
@@ -57,7 +57,7 @@ namespace Services
             StaticNotificationStorage.WriteStyleStrParam("default_style_channel_id", channelId);
             StaticNotificationStorage.WriteStyleStrParam("default_style_channel_desc", channelDesc);
             StaticNotificationStorage.WriteStyleIntParam("default_style_small_icon", smallIconResource);
-            StaticNotificationStorage.WriteStyleBoolParam("default_style_display_large_app_icon", displayLargAppIcon);
+            StaticNotificationStorage.WriteStyleBoolParam("default_style_display_large_app_icon", displayLargeAppIcon);
             StaticNotificationStorage.WriteStyleIntParam("default_style_color", color);
             StaticNotificationStorage.WriteStyleIntParam("default_style_custom_layout_id", customLayoutId);
             StaticNotificationStorage.WriteStyleIntParam("default_style_custom_layout_title_id", customLayoutTitleId);
@@ -71,10 +71,10 @@ namespace Services
                 return _default;
             }
 
-            var smallIconResource = StaticNotificationStorage.TryReadStyleIntParam("default_style_small_icon", out var x) ? x : ReadManifestIntData("com.google.firebase.messaging.default_notification_icon");
+            var smallIconResource = StaticNotificationStorage.TryReadStyleIntParam("default_style_small_icon", out var savedIcon) ? savedIcon : ReadManifestIntData("com.google.firebase.messaging.default_notification_icon");
             var displayLargeAppIcon = StaticNotificationStorage.ReadStyleBoolParam("default_style_display_large_app_icon", false);
-            var color = StaticNotificationStorage.TryReadStyleIntParam("default_style_color", out var y)
-                ? y
+            var color = StaticNotificationStorage.TryReadStyleIntParam("default_style_color", out var savedColor)
+                ? savedColor
                 : ReadManifestIntData("com.google.firebase.messaging.default_notification_color") is var colorId and not 0 ? (int)Application.Context.Resources.GetColor(colorId) : 0;
 
             var channelId = StaticNotificationStorage.ReadStyleStrParam("default_style_channel_id") ?? ReadManifestData("com.google.firebase.messaging.default_notification_channel_id");
@@ -102,7 +102,7 @@ namespace Services
 
         private static string? ReadManifestData(string key) => TryGetMetadata(key, (b, k) => b.GetString(k), out var result) ? result : null;
 
-        private static int ReadManifestIntData(string key, int defolt = 0) => TryGetMetadata(key, (b, k) => b.GetInt(k), out var result) ? result : defolt;
+        private static int ReadManifestIntData(string key, int defaultValue = 0) => TryGetMetadata(key, (b, k) => b.GetInt(k), out var result) ? result : defaultValue;
 
         private static bool TryGetMetadata<T>(string key, Func<Bundle, string, T> getter, out T result)
         {

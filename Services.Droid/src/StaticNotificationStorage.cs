@@ -15,8 +15,8 @@ namespace Services
         private const string ReactionsKey = "StaticNotificationStorage.Reactions";
 
         // Required by Google CloudMessaging
-        public const String AcceptedKey = "accepted";
-        public const String CancelledKey = "cancelled";
+        public const string AcceptedKey = "accepted";
+        public const string CancelledKey = "cancelled";
 
         public static event Action? Changed;
 
@@ -64,10 +64,10 @@ namespace Services
             return false;
         }
 
-        public static bool ReadStyleBoolParam(string key, bool defolt)
+        public static bool ReadStyleBoolParam(string key, bool defaultValue)
         {
             var preferences = InitPrefs(Application.Context);
-            return preferences.GetBoolean(key, defolt);
+            return preferences.GetBoolean(key, defaultValue);
         }
 
         public static void RemoveStyleParam(string key)

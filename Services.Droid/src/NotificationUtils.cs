@@ -104,14 +104,14 @@ namespace Services
             notificationManager?.CreateNotificationChannel(channel);
         }
 
-        private static Notification.Builder PrepareNotificationBuilder(Context context, NotificationReaction reaction1, NotificationReaction reaction2, AndroidNotificationStyle style)
+        private static Notification.Builder PrepareNotificationBuilder(Context context, NotificationReaction opened, NotificationReaction cancelled, AndroidNotificationStyle style)
         {
             CreateNotificationChannel(context, style);
 
             var notificationBuilder = new Notification.Builder(context, style.ChannelId)
-                .SetContentTitle(reaction1.Title)
-                .SetContentText(reaction1.Body)
-                .SetContentIntent(MakePendingIntentForLaunchApp(context, reaction1))
+                .SetContentTitle(opened.Title)
+                .SetContentText(opened.Body)
+                .SetContentIntent(MakePendingIntentForLaunchApp(context, opened))
                 .SetColor(style.Color)
                 .SetSmallIcon(style.SmallIconResource)
                 .SetOngoing(false)
@@ -124,16 +124,16 @@ namespace Services
 
                 if (style.CustomLayoutTitleId != 0)
                 {
-                    normalView.SetTextViewText(style.CustomLayoutTitleId, reaction1.Title);
-                    expandedView.SetTextViewText(style.CustomLayoutTitleId, reaction1.Title);
+                    normalView.SetTextViewText(style.CustomLayoutTitleId, opened.Title);
+                    expandedView.SetTextViewText(style.CustomLayoutTitleId, opened.Title);
                 }
 
                 if (style.CustomLayoutBodyId != 0)
                 {
-                    normalView.SetTextViewText(style.CustomLayoutBodyId, reaction1.Body);
-                    expandedView.SetTextViewText(style.CustomLayoutBodyId, reaction1.Body);
+                    normalView.SetTextViewText(style.CustomLayoutBodyId, opened.Body);
+                    expandedView.SetTextViewText(style.CustomLayoutBodyId, opened.Body);
 
-                    ViewStates expandedBodyViewStates = string.IsNullOrEmpty(reaction1.Body)
+                    ViewStates expandedBodyViewStates = string.IsNullOrEmpty(opened.Body)
                         ? ViewStates.Gone
                         : ViewStates.Visible;
 
@@ -183,15 +183,15 @@ namespace Services
 
         public static void DisplayLocalNotification(Context context, LocalNotificationRequest request, AndroidNotificationStyle style)
         {
-            NotificationReaction reaction1 = NotificationReaction.From(ReactionEnum.Opened, request);
-            NotificationReaction reaction2 = NotificationReaction.From(ReactionEnum.Cancelled, request);
-            var notificationBuilder = PrepareNotificationBuilder(context, reaction1, reaction2, style);
+            NotificationReaction opened = NotificationReaction.From(ReactionEnum.Opened, request);
+            NotificationReaction cancelled = NotificationReaction.From(ReactionEnum.Cancelled, request);
+            var notificationBuilder = PrepareNotificationBuilder(context, opened, cancelled, style);
             ShowNotification(context, request.Id, 0, notificationBuilder.Build());
         }
 
-        public static void DisplayRemoteNotification(Context context, string messageId, NotificationReaction reaction1, NotificationReaction reaction2, AndroidNotificationStyle style)
+        public static void DisplayRemoteNotification(Context context, string messageId, NotificationReaction opened, NotificationReaction cancelled, AndroidNotificationStyle style)
         {
-            var notificationBuilder = PrepareNotificationBuilder(context, reaction1, reaction2, style);
+            var notificationBuilder = PrepareNotificationBuilder(context, opened, cancelled, style);
             ShowNotification(context, messageId, 1, notificationBuilder.Build());
         }
 
