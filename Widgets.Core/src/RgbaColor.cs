@@ -66,7 +66,7 @@ namespace Widgets.Core
         /// </summary>
         public static RgbaColor FromRgb(int rgb)
         {
-            return (RgbaColor) ((uint) ((rgb << 8) | 0xFF));
+            return (uint)((rgb << 8) | 0xFF);
         }
         
         /// <summary>
