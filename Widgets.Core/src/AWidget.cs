@@ -73,7 +73,7 @@ public abstract class AWidget
     /// <summary>
     /// False keeps the theme from the children: the widget styles them itself.
     /// </summary>
-    protected virtual bool PropogateTheme => true;
+    protected virtual bool PropagateTheme => true;
 
     /// <summary>
     /// True when children outside this widget's bounds are neither seen nor touched.
@@ -121,12 +121,12 @@ public abstract class AWidget
     /// </summary>
     private ITheme? ReachingTheme => Parent == null
         ? (this as RootWidget)?.Theme
-        : Parent.PropogateTheme ? Parent.ReachingTheme : null;
+        : Parent.PropagateTheme ? Parent.ReachingTheme : null;
 
     internal void ApplyTheme(ITheme theme)
     {
         theme.Apply(this, StyleId);
-        if (!PropogateTheme)
+        if (!PropagateTheme)
             return;
         foreach (var child in InnerWidgets)
             child.ApplyTheme(theme);

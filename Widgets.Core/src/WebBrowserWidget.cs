@@ -21,5 +21,5 @@ public class WebBrowserWidget : AWidget
     /// </summary>
     public override IEnumerable<AWidget> InnerWidgets => Array.Empty<AWidget>();
 
-    protected override bool PropogateTheme => false;
+    protected override bool PropagateTheme => false;
 }

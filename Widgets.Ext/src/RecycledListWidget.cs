@@ -81,14 +81,14 @@ public class RecycledListWidget : ScrollWidget
         var scrollYEnd = scrollY + Height;
 
         var padding = Padding;
-        // Despite its name, left holds the running vertical position, starting at the top padding.
-        var left = padding.Top;
+        // The running vertical position, starting at the top padding.
+        var top = padding.Top;
         foreach (var item in _recycledWidgets)
         {
             item.X = padding.Left;
-            item.Y = left;
+            item.Y = top;
             item.Width = Width - padding.Horizontal;
-            left += item.Height + Spacing;
+            top += item.Height + Spacing;
 
             // An item touching the window edge counts as visible, as both comparisons include
             // equality.

@@ -105,7 +105,7 @@ public class BorderWidget : CanvasWidget
 
             // The path starts at the top edge before the top-right corner and runs clockwise: arcs
             // at the corners and lines along the sides, closed back to the start.
-            var shape = new ShapeUnit((x2 - radius, y1), fillColor, true, strokeThickness, strokeColor,
+            return new ShapeUnit((x2 - radius, y1), fillColor, true, strokeThickness, strokeColor,
                 new Arc(x2, y1 + radius, radius),
                 new Line(x2, y2 - radius),
                 new Arc(x2 - radius, y2, radius),
@@ -113,14 +113,12 @@ public class BorderWidget : CanvasWidget
                 new Arc(x1, y2 - radius, radius),
                 new Line(x1, y1 + radius),
                 new Arc(x1 + radius, y1, radius));
-            return shape;
         }
         else
         {
-            var shape = new ShapeUnit((x1, y1), fillColor, true, strokeThickness, strokeColor,
+            return new ShapeUnit((x1, y1), fillColor, true, strokeThickness, strokeColor,
                 new Polyline([(x2, y1), (x2, y2), (x1, y2)])
             );
-            return shape;
         }
     }
 }

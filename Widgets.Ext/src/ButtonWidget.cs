@@ -85,7 +85,7 @@ public class ButtonWidget : OverflowWidget
         set
         {
             // Sets the constraint rather than Size so that the Layout call applies the icon size.
-            _imageWidget.Constraints.Size = ((float)value.X, (float)value.Y);
+            _imageWidget.Constraints.Size = (value.X, value.Y);
             Layout();
         }
     }
@@ -133,7 +133,7 @@ public class ButtonWidget : OverflowWidget
     /// <summary>
     /// The button styles its own children, so the theme is not passed down to them.
     /// </summary>
-    protected override bool PropogateTheme => false;
+    protected override bool PropagateTheme => false;
 
     public ButtonWidget()
     {

@@ -76,13 +76,13 @@ public partial class OverflowWidget : ContainerWidget
         float left, width;
         if (tryGetWidth(out width))
         {
-            if (tryGetLeft(out var right))
+            if (tryGetLeft(out var givenLeft))
             {
-                left = right;
+                left = givenLeft;
             }
-            else if (tryGetRight(out var right1))
+            else if (tryGetRight(out var right))
             {
-                left = parentAvailableWidth - right1 - width;
+                left = parentAvailableWidth - right - width;
             }
             else
             {

@@ -62,7 +62,7 @@ public partial class HorizontalGridWidget : ContainerWidget
         }
     }
 
-    internal delegate bool TryGetValue2Delegate(LayoutConstraints pp, out float value);
+    internal delegate bool TryGetConstraintDelegate(LayoutConstraints constraints, out float value);
 
     internal static (float Left, float Width) CalculateSize(
         OverflowWidget.TryGetValueDelegate tryGetWidth,
@@ -90,18 +90,18 @@ public partial class HorizontalGridWidget : ContainerWidget
         float spacing,
         float parentWidth, float parentPaddingHorizontal,
         Func<AWidget, OverflowWidget.TryGetValueDelegate> tryGetWidth,
-        TryGetValue2Delegate tryGetWidthProportional,
-        TryGetValue2Delegate tryGetLeft,
-        TryGetValue2Delegate tryGetRight)
+        TryGetConstraintDelegate tryGetWidthProportional,
+        TryGetConstraintDelegate tryGetLeft,
+        TryGetConstraintDelegate tryGetRight)
     {
         var percentTotal = 0f;
         // Spacing is counted only between children, so n children add n-1 gaps.
         var pixelTotal = widgets.Count > 1 ? (widgets.Count - 1) * spacing : 0f;
         foreach (var child in widgets)
         {
-            var container = child.Constraints;
-            tryGetLeft(container, out var left);
-            tryGetRight(container, out var right);
+            var constraints = child.Constraints;
+            tryGetLeft(constraints, out var left);
+            tryGetRight(constraints, out var right);
             // Left and right margins count as fixed pixels for every child, fixed-width or not.
             pixelTotal += left + right;
 
@@ -113,7 +113,7 @@ public partial class HorizontalGridWidget : ContainerWidget
 
             // A child with neither width nor proportion counts as proportion 1, matching
             // CalculateSize.
-            if (!tryGetWidthProportional(container, out var proportion))
+            if (!tryGetWidthProportional(constraints, out var proportion))
                 proportion = 1f;
             percentTotal += proportion;
         }

@@ -8,13 +8,13 @@ public static class WidgetExtensions
     {
         // Selection is read as (start, end). An index at or past the text length falls back to the
         // whole text for the part before, and to nothing for the part after.
-        var (selection0, selection1) = input.Selection;
-        var firstHalf = input.Text ?? "";
-        var firstHalf1 = selection0 < firstHalf.Length ? firstHalf.Substring(0, selection0) : firstHalf;
-        var secondHalf = selection1 < firstHalf.Length ? firstHalf.Substring(selection1) : "";
-        input.Text = firstHalf1 + enter + secondHalf;
+        var (selectionStart, selectionEnd) = input.Selection;
+        var text = input.Text ?? "";
+        var firstHalf = selectionStart < text.Length ? text.Substring(0, selectionStart) : text;
+        var secondHalf = selectionEnd < text.Length ? text.Substring(selectionEnd) : "";
+        input.Text = firstHalf + enter + secondHalf;
         // The caret ends up collapsed just after the inserted text.
-        var newSelection = firstHalf1.Length + enter.Length;
+        var newSelection = firstHalf.Length + enter.Length;
         input.Selection = (newSelection, newSelection);
     }
 
