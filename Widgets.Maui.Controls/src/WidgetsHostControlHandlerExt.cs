@@ -7,13 +7,13 @@ public static class WidgetsHostControlHandlerExt
     /// <summary>
     /// Call during app builder setup so the handler is registered before any page is built.
     /// </summary>
-    public static MauiAppBuilder ConfigureWidgetsHostHandlers(this MauiAppBuilder e)
+    public static MauiAppBuilder ConfigureWidgetsHostHandlers(this MauiAppBuilder builder)
     {
-        e.ConfigureMauiHandlers(handlers =>
+        builder.ConfigureMauiHandlers(handlers =>
         {
             handlers.AddHandler<WidgetsHostControl, WidgetsHostControlHandler>();
         });
 
-        return e;
+        return builder;
     }
 }

@@ -31,19 +31,19 @@ public class WidgetsHostControlHandler: ViewHandler<WidgetsHostControl, ViewGrou
         return ViewFactoryServiceContainer.GetFactory((Android.App.Activity)MauiContext!.Services.GetService(typeof(Android.App.Activity))!).GetView(_rootWidget);
     }
 
-    protected override void ConnectHandler(ViewGroup e)
+    protected override void ConnectHandler(ViewGroup platformView)
     {
-        base.ConnectHandler(e);
+        base.ConnectHandler(platformView);
     }
 
     /// <summary>
     /// Clearing Content detaches the hosted widget tree so it can be reused or collected.
     /// </summary>
-    protected override void DisconnectHandler(ViewGroup e)
+    protected override void DisconnectHandler(ViewGroup platformView)
     {
         _rootWidget.Content = null;
         
-        base.DisconnectHandler(e);
+        base.DisconnectHandler(platformView);
     }
 
     /// <summary>
