@@ -50,7 +50,7 @@ namespace CalroVio.NewPages
           Top = 26
         }
       };
-      var text1 = new TextWidget
+      var question = new TextWidget
       {
         Text = "Enjoying our App?",
         TextSize = 20,
@@ -62,7 +62,7 @@ namespace CalroVio.NewPages
           Top = 197
         }
       };
-      var text2 = new TextWidget
+      var request = new TextWidget
       {
         Text = "Please rate it.",
         TextSize = 16,
@@ -130,8 +130,8 @@ namespace CalroVio.NewPages
         Widgets = (
           box,
           boxTom,
-          text1,
-          text2,
+          question,
+          request,
           (starsLayout, _submitButton, notNowButton)
         )
       };
