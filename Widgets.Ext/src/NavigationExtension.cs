@@ -51,7 +51,7 @@ public class NavigationExtension
         ScaleInternal(1 / 1.05f, x, y);
     }
 
-    private void ScaleAtCenter(Rectangle bounds, float scale)
+    private void ScaleAtCenter(Rectangle2 bounds, float scale)
     {
         // Example: with a screen of 800 by 600 and bounds (0, 0, 400, 100), scale is min(2, 6) =
         // 2. The centre (200, 50) maps to (400, 100), so X = 0 and Y = 200.
@@ -73,7 +73,7 @@ public class NavigationExtension
         var scaleWidth = ScreenWidth / width;
         var scaleHeight = ScreenHeight / height;
         var scale = Math.Min(scaleWidth, scaleHeight);
-        ScaleAtCenter((Rectangle)(x, y, width, height), scale);
+        ScaleAtCenter((Rectangle2)(x, y, width, height), scale);
     }
 
     private void ScaleInternal(float scaleMultiplier, float pointX, float pointY)

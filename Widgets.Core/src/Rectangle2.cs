@@ -3,18 +3,18 @@ namespace Widgets.Core
     /// <summary>
     /// Immutable rectangle; the parameterless constructor gives all zeros.
     /// </summary>
-    public class Rectangle
+    public class Rectangle2
     {
         public readonly float X;
         public readonly float Y;
         public readonly float Width;
         public readonly float Height;
 
-        public Rectangle()
+        public Rectangle2()
         {
         }
 
-        public Rectangle(float x, float y, float width, float height)
+        public Rectangle2(float x, float y, float width, float height)
         {
             X = x;
             Y = y;
@@ -22,9 +22,9 @@ namespace Widgets.Core
             Height = height;
         }
 
-        public static implicit operator Rectangle((float x, float y, float w, float h) r)
+        public static implicit operator Rectangle2((float x, float y, float w, float h) r)
         {
-            return new Rectangle(r.x, r.y, r.w, r.h);
+            return new Rectangle2(r.x, r.y, r.w, r.h);
         }
     }
 }
