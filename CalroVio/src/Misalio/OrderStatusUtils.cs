@@ -14,9 +14,9 @@ namespace Misalio
         public static OrderStatus ToOrderStatus(this string self) => self.ToOrderStatus(OrderStatus.AllStatuses);
         /// <summary>
         /// Matches either the display text or the numeric value as a string, e.g. "Paid" or its
-        /// number; anything else returns defolt.
+        /// number; anything else returns defaultValue.
         /// </summary>
-        public static OrderStatus ToOrderStatus(this string self, OrderStatus defolt)
+        public static OrderStatus ToOrderStatus(this string self, OrderStatus defaultValue)
         {
             foreach (var (order, str) in All)
             {
@@ -27,7 +27,7 @@ namespace Misalio
                 }
             }
 
-            return defolt;
+            return defaultValue;
         }
 
         public static string ToHumanString(this OrderStatus self)

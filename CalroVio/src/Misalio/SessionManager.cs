@@ -19,7 +19,7 @@ namespace Misalio
         /// True once a session has been validated; false until the constructor's async check
         /// finishes.
         /// </summary>
-        public bool IsLoggerIn => CurrentSession != null;
+        public bool IsLoggedIn => CurrentSession != null;
 
         public SessionManager(IStorage storage)
         {

@@ -51,8 +51,7 @@ internal class CartPageController : DefaultPageControllerBase
             await _servicesContainer.Cart.ReloadAndUpdatePriceAndQuantity(_servicesContainer.BookInfo);
             var totalPrice = UpdateViewFromSaved();
 
-            var m = await MisalioApi.MinTotalSafeAsync();
-            minPrice = m;
+            minPrice = await MisalioApi.MinTotalSafeAsync();
             _page.UpdateMiniTotal(minPrice, totalPrice < minPrice);
         }
         // Waits until a Complete* call picks the next screen; the subscription stays active until

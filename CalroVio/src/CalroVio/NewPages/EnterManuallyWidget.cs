@@ -155,12 +155,12 @@ internal class EnterManuallyWidget : OverflowWidget
         _input.Text = "";
     }
 
-    async void OnTextChanged(string v)
+    async void OnTextChanged(string text)
     {
         // Yields once before editing, so the rewrite of Text below does not happen inside the
         // input's own change notification.
         await Task.Delay(1);
-        if (string.IsNullOrEmpty(v))
+        if (string.IsNullOrEmpty(text))
         {
             _clear.Visible = false;
             return;
@@ -168,20 +168,20 @@ internal class EnterManuallyWidget : OverflowWidget
         _clear.Visible = true;
         // Keeps only digits and x or X, capped at 13 characters. For example, "978-0-12" becomes
         // "978012".
-        var a = new string(v.Where(c => char.IsDigit(c) || c == 'x' || c == 'X').Take(13).ToArray());
+        var cleaned = new string(text.Where(c => char.IsDigit(c) || c == 'x' || c == 'X').Take(13).ToArray());
         // Writing the cleaned text back fires this handler again. The second pass finds nothing to
         // change, so it stops there.
-        if (a != v)
+        if (cleaned != text)
         {
             var (start, end) = _input.Selection;
-            _input.Text = a;
+            _input.Text = cleaned;
             // The old selection may lie past the shortened text, so it is clamped to the new
             // length.
-            _input.Selection = (Math.Min(start, a.Length), Math.Min(end, a.Length));
+            _input.Selection = (Math.Min(start, cleaned.Length), Math.Min(end, cleaned.Length));
         }
         // The callback always gets the cleaned text, except for empty input, which returns early
         // without calling it.
-        _textChanged(a);
+        _textChanged(cleaned);
     }
 
     class SwipeDownGesture : AGesture

@@ -83,11 +83,11 @@ internal class ScrollableCartItemsWidget : ScrollWidget
         var widgets = new List<AWidget>();
         foreach (var item in items)
         {
-            if (!originalMap.TryGetValue(item.ISBN13.Value, out var cbiw) || cbiw.Listener != listener)
-                cbiw = new CartBookItemWidget(servicesContainer) { Listener = listener };
+            if (!originalMap.TryGetValue(item.ISBN13.Value, out var itemWidget) || itemWidget.Listener != listener)
+                itemWidget = new CartBookItemWidget(servicesContainer) { Listener = listener };
 
-            cbiw.CartItem = item;
-            widgets.Add(cbiw);
+            itemWidget.CartItem = item;
+            widgets.Add(itemWidget);
         }
 
         _listHost.Widgets = widgets.ToImmutableList();

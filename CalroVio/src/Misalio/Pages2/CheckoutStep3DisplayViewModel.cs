@@ -121,10 +121,10 @@ class CheckoutStep3ViewModel : NotifyPropertyChanged {
     }
     async Task InitBooksAsync() {
         var books = new List<CheckoutStep3BookItemViewModel>();
-        foreach (var b in _cart.Items) {
+        foreach (var item in _cart.Items) {
             // Descriptions are fetched one after another in cart order, so the list keeps the
             // cart's order.
-            var desc = await _bookInfoService.GetBookDescriptionAsync(b.ISBN13!, b.FirstInCart);
+            var desc = await _bookInfoService.GetBookDescriptionAsync(item.ISBN13!, item.FirstInCart);
             books.Add(new CheckoutStep3BookItemViewModel(desc.ImageUrl, desc.Title));
         }
         Books = books;
