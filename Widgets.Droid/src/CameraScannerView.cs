@@ -5,7 +5,7 @@ using Widgets.Camera;
 namespace Widgets.Droid;
 
 /// <summary>
-/// 004's Camera2View joined to a CameraScannerWidget: torch and scan mode from the widget, each
+/// Camera2View.Droid's Camera2View joined to a CameraScannerWidget: torch and scan mode from the widget, each
 /// frame back to it as a FrameResult with the preview's size as shown (turned) and the barcodes
 /// read.
 /// </summary>
