@@ -85,12 +85,11 @@ internal class PopupChooseOneWidget : PopupWidgetBase
         List<AWidget> widgets = [
             _headerHost,
         ];
-        // Despite its name this flag is true once an item has been added, meaning a divider is
-        // needed.
-        var isFirst = false;
+        // True once an item has been added, meaning a divider is needed.
+        var needsDivider = false;
         foreach (var (name, selected) in value)
         {
-            if (isFirst)
+            if (needsDivider)
             {
                 widgets.Add(new BorderWidget()
                 {
@@ -102,7 +101,7 @@ internal class PopupChooseOneWidget : PopupWidgetBase
                     FillColor = ImageRepository.ColorBlueSecondary
                 });
             }
-            isFirst = true;
+            needsDivider = true;
             
             widgets.Add(new ButtonWidget()
             {

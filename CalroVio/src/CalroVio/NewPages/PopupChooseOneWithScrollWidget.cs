@@ -86,10 +86,10 @@ internal class PopupChooseOneWithScrollWidget : PopupWidget3Base
         
         List<AWidget> widgets = [];
         // True once an item has been added, so dividers appear only between items.
-        var isFirst = false;
+        var needsDivider = false;
         foreach (var (name, selected) in value)
         {
-            if (isFirst)
+            if (needsDivider)
             {
                 widgets.Add(new BorderWidget()
                 {
@@ -101,7 +101,7 @@ internal class PopupChooseOneWithScrollWidget : PopupWidget3Base
                     FillColor = ImageRepository.ColorBlueSecondary
                 });
             }
-            isFirst = true;
+            needsDivider = true;
             // The button sits under the text in the same overlay and fills the 47-high row to take
             // the tap.
             var button = new ButtonWidget()
